@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Enemies
+{
+    /// <summary>
+    /// Applies per-enemy shader properties through property blocks so instances can share one
+    /// material.
+    /// </summary>
+    public class EnemyViewManager : MonoBehaviour
+    {
+        [SerializeField] private List<ColorConfig> randColorConfigs;
+
+        [System.Serializable]
+        private struct ColorConfig
+        {
+            public Color BaseColor;
+            [ColorUsage(true, true)]
+            public Color EyeEmmisionColor;
+        }
+
+        /// <summary>
+        /// The random offset desynchronises shader animation between enemies. randColorConfigs must
+        /// not be empty, or indexing throws.
+        /// </summary>
+        internal void SetupRandomEnemyView(Enemy enemy)
+        {
+            MaterialPropertyBlock matPropBlock = new MaterialPropertyBlock();
+
+            var animOffset = Random.Range(0, 100f);
+            matPropBlock.SetFloat("_StartOffset", animOffset);
+
+            var colorConfigIndex = Random.Range(0, randColorConfigs.Count);
+            var colorConfig = randColorConfigs[colorConfigIndex];
+
+            matPropBlock.SetColor("_Color", colorConfig.BaseColor);
+            matPropBlock.SetColor("_Color_Emission", colorConfig.EyeEmmisionColor);
+
+            enemy.MeshRenderer.SetPropertyBlock(matPropBlock);
+            enemy.SetupTrailColor(colorConfig.BaseColor);
+        }
+
+        /// <summary>
+        /// The new block replaces the whole property block, so colour and offset set in
+        /// SetupRandomEnemyView are reset to the material defaults.
+        /// </summary>
+        public void ToggleEnemyMovementEffect(Enemy enemy, bool enabled)
+        {
+            var animConfig = enabled ? 1f : 0f;
+            MaterialPropertyBlock matPropBlock = new MaterialPropertyBlock();
+            matPropBlock.SetFloat("_ToggleValue", animConfig);
+            enemy.MeshRenderer.SetPropertyBlock(matPropBlock);
+        }
+
+        internal void ClearEnemyView(Enemy enemy)
+        {
+        }
+    }
+}

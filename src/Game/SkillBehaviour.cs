@@ -1,0 +1,10 @@
+namespace Game
+{
+    /// <summary>
+    /// Anything that performs a skill when triggered implements this.
+    /// </summary>
+    interface SkillBehaviour
+    {
+        public void UseSkill();
+    }
+}

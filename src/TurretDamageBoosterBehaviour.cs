@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Enable and disable have no effect yet.
+/// </summary>
+public class TurretDamageBoosterBehaviour : MonoBehaviour, IBoosterBehaviour
+{
+    [SerializeField]
+    private Generator _generator;
+
+    public void EnableBooster()
+    {
+    }
+
+    public void DisableBooster()
+    {
+    }
+}
