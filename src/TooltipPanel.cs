@@ -81,10 +81,3 @@ public class TooltipPanel : MonoBehaviour
         }
     }
 }
-
-[System.Serializable]
-public class LayerTooltip
-{
-    public int Layer;
-    public TextMeshProUGUI TooltipTextField;
-}

@@ -1,5 +1,5 @@
-using Game.Enemies;
-using Game.Map;
+using Enemies;
+using Map;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using UnityEngine;

@@ -1,0 +1,110 @@
+using UnityEngine;
+
+public class GridBase : IGrid
+{
+    private Vector2Int _gridSize;
+    private bool[,] _cellStates;
+    private InventoryItem[,] _items;
+
+    public IGrid InitializeGrid(GridParameters gridParameters)
+    {
+        _gridSize = gridParameters.GridSize;
+        _items = gridParameters.GridInventoryData ?? new InventoryItem[_gridSize.x, _gridSize.y];
+        _cellStates = gridParameters.CellStates;
+
+        if (_cellStates == null)
+        {
+            _cellStates = new bool[_gridSize.x, _gridSize.y];
+            for (int x = 0; x < _gridSize.x; x++)
+            {
+                for (int y = 0; y < _gridSize.y; y++)
+                {
+                    _cellStates[x, y] = gridParameters.InventoryShape == null || gridParameters.InventoryShape.IsCellActive(x, y);
+                }
+            }
+        }
+
+        return this;
+    }
+
+    public bool CheckItemFits(InventoryItem item, int x, int y)
+    {
+        if (item == null)
+            return false;
+
+        bool[] occupied = item.OccupiedGridRotated;
+        int width = item.Width;
+
+        for (int iy = 0; iy < item.Height; iy++)
+        {
+            for (int ix = 0; ix < width; ix++)
+            {
+                if (!occupied[iy * width + ix])
+                    continue;
+
+                int cellX = x + ix;
+                int cellY = y + iy;
+                if (!IsInside(cellX, cellY) || !_cellStates[cellX, cellY])
+                    return false;
+
+                // Unity's null: a destroyed item leaves its cells free.
+                InventoryItem other = _items[cellX, cellY];
+                if (other != null && other != item)
+                    return false;
+            }
+        }
+
+        return true;
+    }
+
+    public void PlaceItem(InventoryItem item, int x, int y)
+    {
+        bool[] occupied = item.OccupiedGridRotated;
+        int width = item.Width;
+
+        for (int iy = 0; iy < item.Height; iy++)
+        {
+            for (int ix = 0; ix < width; ix++)
+            {
+                if (occupied[iy * width + ix] && IsInside(x + ix, y + iy))
+                    _items[x + ix, y + iy] = item;
+            }
+        }
+
+        item.Position = new Vector2Int(x, y);
+    }
+
+    public InventoryItem GrabItem(int x, int y)
+    {
+        InventoryItem item = GetItem(x, y);
+        if (item == null)
+            return null;
+
+        for (int cellX = 0; cellX < _gridSize.x; cellX++)
+        {
+            for (int cellY = 0; cellY < _gridSize.y; cellY++)
+            {
+                if (ReferenceEquals(_items[cellX, cellY], item))
+                    _items[cellX, cellY] = null;
+            }
+        }
+
+        return item;
+    }
+
+    public InventoryItem GetItem(int x, int y)
+    {
+        if (!IsInside(x, y))
+            return null;
+
+        InventoryItem item = _items[x, y];
+        return item == null ? null : item;
+    }
+
+    public void UpdateCellStates(bool[,] cellStates)
+    {
+        _cellStates = cellStates;
+    }
+
+    private bool IsInside(int x, int y) => x >= 0 && y >= 0 && x < _gridSize.x && y < _gridSize.y;
+}

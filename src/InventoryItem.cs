@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class InventoryItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+{
+    [SerializeField] private Image _image;
+
+    private ItemData _itemData;
+
+    public Action<InventoryItem> OnPointerEntered;
+    public Action OnPointerExited;
+
+    public Vector2Int Position { get; set; }
+
+    public string ItemName => _itemData.ItemName;
+    public int Width => _itemData.Width;
+    public int Height => _itemData.Height;
+    public InventoryShape InventoryShape => _itemData.InventoryShape;
+    public bool[] OccupiedGrid => _itemData.OccupiedGrid;
+    public bool[] OccupiedGridRotated => _itemData.OccupiedGridRotated;
+    public Orientation Orientation => _itemData.Orientation;
+    public BoosterType BoosterType => _itemData.BoosterType;
+    public int ResourcesPerMelt => _itemData.ResourcesPerMelt;
+
+    public void Initialize(IInventoryItemData data)
+    {
+        _itemData = new ItemData(data);
+        UpdateImage();
+    }
+
+    public float GetBoosterValue() => _itemData.GetBoosterValue();
+
+    public void Rotate()
+    {
+        _itemData.Rotate();
+        UpdateImage();
+    }
+
+    public void SetRaycastTarget(bool value)
+    {
+        if (_image != null)
+            _image.raycastTarget = value;
+    }
+
+    private void UpdateImage()
+    {
+        if (_image == null)
+            return;
+
+        _image.sprite = _itemData.Sprite;
+        _image.transform.eulerAngles = new Vector3(0f, 0f, -(int)Orientation);
+    }
+
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        OnPointerEntered?.Invoke(this);
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        OnPointerExited?.Invoke();
+    }
+}
