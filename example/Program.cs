@@ -121,7 +121,8 @@ public class Host
         {
             line = $"image {path}: fill {image.fillAmount:F2} alpha {image.color.a * image.canvasRenderer.GetAlpha():F2}{(image.enabled ? "" : " disabled")}";
         }
-        else if (!(transform is RectTransform) && (transform.TryGetComponent(out Renderer _) || transform.TryGetComponent(out Collider _)))
+        else if (!(transform is RectTransform) && (transform.TryGetComponent(out Renderer _) || transform.TryGetComponent(out Collider _)
+            || transform.TryGetComponent(out ParticleSystem _) || transform.TryGetComponent(out UnityEngine.Rendering.Universal.DecalProjector _)))
         {
             line = $"object {path} at {transform.position}";
         }

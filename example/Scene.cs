@@ -161,10 +161,11 @@ public static class Scene
         // Enemies.
         var enemy = Obj("Enemy");
         enemy.layer = LayerMask.NameToLayer("Enemy");
-        enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<BoxCollider>().isTrigger = true;
         var enemyRenderer = enemy.AddComponent<MeshRenderer>();
         enemyRenderer.sharedMaterial = Mat("Enemy");
         var stunBubble = Obj("StunBubble", enemy.transform);
+        stunBubble.AddComponent<MeshRenderer>().sharedMaterial = Mat("Bubble");
         var stunAnimator = stunBubble.AddComponent<Animator>();
         stunAnimator.AddClip("ShowBubble", 0.3f, null);
         stunAnimator.AddClip("HideBubble", 0.3f, "OnAnimationEnd");

@@ -68,19 +68,12 @@ namespace UnityEngine
 
     public struct Ray
     {
-        private Vector3 m_Direction;
-
-        public Ray(Vector3 origin, Vector3 direction) => (this.origin, m_Direction) = (origin, direction.normalized);
+        public Ray(Vector3 origin, Vector3 direction) => (this.origin, this.direction) = (origin, direction.normalized);
 
         public Vector3 origin { get; set; }
+        public Vector3 direction { get; set; }
 
-        public Vector3 direction
-        {
-            get => m_Direction;
-            set => m_Direction = value.normalized;
-        }
-
-        public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
@@ -310,7 +303,6 @@ namespace UnityEngine
             }
             var boxes = Boxes();
             var touching = new HashSet<(Collider, Collider)>();
-            var touched = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
             {
                 Collider a = boxes[i].c;
@@ -323,7 +315,7 @@ namespace UnityEngine
                 {
                     Collider b = boxes[j].c;
                     if (i == j || b.isTrigger || b.attachedRigidbody == body || !Live(a) || !Live(b)
-                        || touched.Contains((b, a)) || !a.GetBox(out Vector3 aMin, out Vector3 aMax)
+                        || touching.Contains((b, a)) || !a.GetBox(out Vector3 aMin, out Vector3 aMax)
                         || !Overlaps(aMin, aMax, boxes[j].min, boxes[j].max, 1e-4f))
                     {
                         continue;
@@ -336,10 +328,8 @@ namespace UnityEngine
                     {
                         body.transform.position += new Vector3(0, bMax.y - aMin.y, 0);
                     }
-                    touched.Add((a, b));
-                    bool known = contacts.Contains((a, b)) || contacts.Contains((b, a));
                     touching.Add((a, b));
-                    if (!known)
+                    if (!contacts.Contains((a, b)) && !contacts.Contains((b, a)))
                     {
                         Send(a, b, "OnCollisionEnter", Hit(b, point));
                         Send(b, a, "OnCollisionEnter", Hit(a, point));
