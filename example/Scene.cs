@@ -68,7 +68,7 @@ public static class Scene
         var generatorHealth = generatorObject.AddComponent<Health>();
         var bubble = Obj("Bubble", generatorObject.transform, new Vector3(0f, 1f, 0f));
         bubble.AddComponent<MeshRenderer>().sharedMaterial = Mat("Bubble");
-        var progress = Add<BubbleGrowthProgress>(bubble, "timeToGrow", 8f, "regrowAfterHitCooldown", 1f,
+        var progress = Add<BubbleGrowthProgress>(bubble, "timeToGrow", 8f, "regrowAfterHitCooldown", 2f,
             "regrowAfterFullGrow", 2f, "progressLossOnHit", 0.25f);
         var visuals = Add<BubbleGrowthVisuals>(bubble, "bubbleTransform", bubble.transform, "startPosition", bubble.transform,
             "endPosition", bubble.transform, "startScale", Vector3.one, "endScale", Vector3.one * 3f, "visualProgressGrowSpeed", 0.5f);

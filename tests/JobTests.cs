@@ -1,0 +1,315 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Enemies;
+using Game;
+using Map;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// One test a job of the game, played through the host's scene and typed commands.
+public class JobTests
+{
+    [Fact]
+    public void StartFadesTheIntroAndTheButtonStartsTheGame()
+    {
+        var host = Play.New();
+        string intro = host.Run("wait 0.5\nshow Fader");
+        Assert.Contains("Sound: Soundtrack", intro);
+        Assert.Contains("Fader: fill 1.00 alpha 0.00", intro);
+        Assert.Empty(EnemyRegistry.ActiveEnemies);
+
+        Assert.Contains("Sound: UIClick", host.Run("click StartButton"));
+        Assert.NotEmpty(EnemyRegistry.ActiveEnemies);
+        Assert.Single(Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None));
+        Assert.DoesNotContain("IntroPanel", host.Run("wait 1\nshow IntroPanel"));
+        Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void EnemiesComeFromTheEdgeTowardTheGeneratorAndGrowStronger()
+    {
+        var host = Play.New();
+        host.Run("wait 0.5\nclick StartButton");
+        Play.StopTurrets();
+        var enemy = EnemyRegistry.ActiveEnemies.Single();
+        Assert.InRange(enemy.transform.position.magnitude, 11.5f, 12.01f);
+        float distance = enemy.transform.position.magnitude;
+        host.Run("wait 1");
+        Assert.InRange(enemy.transform.position.magnitude, distance - 3.1f, distance - 2.9f);
+
+        var colours = new MaterialPropertyBlock();
+        enemy.MeshRenderer.GetPropertyBlock(colours);
+        Assert.Contains(colours.GetColor("_Color"), new[] { Color.red, Color.blue });
+
+        host.Run("wait 5");
+        Assert.True(EnemyRegistry.ActiveEnemies.Last().EnemySpeed > 3.05f);
+    }
+
+    [Fact]
+    public void TurretsShootEnemiesDeadForScoreAndDrops()
+    {
+        var host = Play.Start();
+        Assert.Empty(ArenaManager.InteractablesOnScene);
+        string log = host.Run("wait 6\nshow DeathParticle");
+        Assert.Contains("Sound: BubbleCollision", log);
+        Assert.Contains("Sound: EnemyDied", log);
+        Assert.Contains("object ParticlesManager/DeathParticle(Clone)", log);
+        Assert.True(GameManager.Instance.Score.ValueCount > 0);
+        Assert.Contains(ArenaManager.InteractablesOnScene, pickup => pickup is BoosterInteractable || pickup is ResourceInteractable);
+    }
+
+    [Fact]
+    public void EnemiesAtTheGeneratorShrinkTheBubbleThenWearTheGeneratorDown()
+    {
+        var host = Play.Start();
+        Play.StopTurrets();
+        var bubble = Play.Find<BubbleGrowth>();
+        host.Run("wait 2.8");
+        float grown = bubble.Progress;
+        host.Run("wait 0.5");
+        Assert.True(bubble.Progress < grown - 0.1f);
+
+        string hurt = host.Run("wait 12\nshow HealthFill");
+        Assert.Contains("HealthFill: fill 0.", hurt);
+        Assert.Contains("alpha 1.00", hurt);
+        Assert.True(Play.Find<Image>("HealthFill").color.r > 0f);
+
+        bool lost = false;
+        for (int i = 0; i < 40 && !lost; i++)
+        {
+            lost = host.Run("wait 0.5").Contains("You lost! git gud");
+        }
+        Assert.True(lost);
+        var enemy = EnemyRegistry.ActiveEnemies[0];
+        var position = enemy.transform.position;
+        host.Run("wait 1");
+        Assert.Equal(position, enemy.transform.position);
+
+        GameManager.Instance.UnPause();
+        host.Run("wait 1");
+        Assert.NotEqual(position, enemy.transform.position);
+    }
+
+    [Fact]
+    public void AFullBubbleScoresFliesUpAndItsShockWaveKillsTheEnemies()
+    {
+        var host = Play.Start();
+        host.Run("wait 3.9");
+        Play.StopTurrets();
+        host.Run("wait 3");
+        Assert.True(EnemyRegistry.ActiveEnemies.Count >= 2);
+        int score = GameManager.Instance.Score.ValueCount;
+
+        string wave = host.Run("wait 0.5\nshow FakeBubble");
+        Assert.Contains("Sound: bubbleShockWave", wave);
+        Assert.True(GameManager.Instance.Score.ValueCount >= score + 300);
+        Assert.True(Play.Find<BubbleAnimation>().transform.parent.Find("FakeBubble").position.y > 1.5f);
+        host.Run("wait 0.5");
+        Assert.Empty(EnemyRegistry.ActiveEnemies);
+    }
+
+    [Fact]
+    public void PickupsAppearOnTheArenaUpToTheirLimitAndVanishWhenLeftAlone()
+    {
+        var host = Play.Start();
+        host.Run("wait 9");
+        var usable = ArenaManager.InteractablesOnScene.OfType<UsableItem>().ToList();
+        Assert.NotEmpty(usable);
+        Assert.True(usable.OfType<BubbleItem>().Count() <= 2 && usable.OfType<SoapItem>().Count() <= 2);
+
+        host.Run("wait 10");
+        Assert.All(usable, item => Assert.True(item == null));
+        Assert.DoesNotContain(usable[0], ArenaManager.InteractablesOnScene);
+    }
+
+    [Fact]
+    public void HoldingTheMouseOnPickupsGivesResourcesAndBoosterItems()
+    {
+        var host = Play.Start();
+        host.Run("wait 14");
+        var booster = GameObject.Find("BoosterPickup(Clone)");
+        var resource = GameObject.Find("ResourcePickup(Clone)");
+
+        string gained = host.Run("mouse BoosterPickup(Clone)\ndown\nup\nwait 0.5");
+        Assert.Contains("Sound: itemPickedUp", gained);
+        Assert.Contains("Gained ", gained);
+        Assert.True(booster == null);
+        Assert.NotNull(Play.Find<InventoryItem>());
+
+        host.Run("mouse ResourcePickup(Clone)\ndown\nup\nwait 0.5");
+        Assert.Equal(10, GameManager.Instance.Resource.ValueCount);
+        Assert.True(resource == null);
+    }
+
+    [Fact]
+    public void UsableItemsDropOnEnemiesAndStunThem()
+    {
+        var host = Play.Start();
+        Play.StopTurrets();
+        host.Run("wait 5");
+        var item = ArenaManager.InteractablesOnScene.OfType<BubbleItem>().Last();
+        string held = host.Run(Play.Mouse(item.transform.position) + "\ndown\nwait 0.2\nshow Decal");
+        Assert.Contains("/Decal(Clone)", held);
+
+        var enemy = EnemyRegistry.ActiveEnemies.OrderBy(e => e.transform.position.magnitude).Last();
+        string dropped = host.Run(Play.Mouse(enemy.transform.position) + "\nwait 0.1\nup\nwait 0.5");
+        Assert.Contains("Sound: itemDropedCollision", dropped);
+        Assert.True(item == null);
+        Assert.Equal(0f, enemy.EnemySpeed);
+        Assert.True(enemy.BubbleAnimationEventHandler.gameObject.activeSelf);
+
+        host.Run("wait 2.5");
+        Assert.True(enemy.EnemySpeed > 0f);
+        Assert.False(enemy.BubbleAnimationEventHandler.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DraggingMovesAndRotatesItemsAndAMisplacedItemGoesBack()
+    {
+        var host = Play.Start();
+        var item = Play.GainBooster(BoosterType.Damage);
+        Assert.Contains("ItemName: Damage Booster", host.Run("mouse PlayerGrid/Cell 0 0\nwait 0.5\nshow ItemName"));
+
+        host.Run("down\nmouse PlayerGrid/Cell 2 1\nkey R");
+        Assert.True(Play.Find<Image>("PlayerGrid/Cell 2 1").color.g > Play.Find<Image>("PlayerGrid/Cell 2 1").color.r);
+        host.Run("up");
+        Assert.Equal(new Vector2Int(2, 1), item.Position);
+        Assert.Equal(Orientation.Right, item.Orientation);
+
+        host.Run("down\nkey R\nmouse 100 100\nup");
+        Assert.Equal(new Vector2Int(2, 1), item.Position);
+        Assert.Equal(Orientation.Right, item.Orientation);
+    }
+
+    [Fact]
+    public void BoostersOnTheGeneratorGridStrengthenTheirLayerUntilTakenAway()
+    {
+        var host = Play.Start();
+        var item = Play.GainBooster(BoosterType.TurretAmount);
+        host.Run("mouse PlayerGrid/Cell 0 0\ndown\nmouse GeneratorGrid/Cell 0 0\nup\nwait 0.1");
+        Assert.Equal(1 + (int)item.GetBoosterValue(), Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None).Length);
+
+        string bonuses = host.Run("click BonusesToggle\nwait 1\nshow Layer1Bonuses");
+        Assert.Contains("TurretAmount: " + item.GetBoosterValue().ToString("F2", CultureInfo.CurrentCulture), bonuses);
+        Assert.Equal(960f, Play.Find<TooltipPanel>().transform.position.x);
+
+        host.Run("mouse GeneratorGrid/Cell 0 0\ndown\nmouse PlayerGrid/Cell 3 2\nup\nwait 0.1");
+        Assert.Single(Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None));
+        Assert.DoesNotContain("TurretAmount", host.Run("show Layer1Bonuses"));
+    }
+
+    [Fact]
+    public void ItemsDroppedInTheTrashMeltIntoResources()
+    {
+        var host = Play.Start();
+        var item = Play.GainBooster(BoosterType.Damage);
+        string melted = host.Run("mouse PlayerGrid/Cell 0 0\ndown\nmouse TrashGrid/Cell 1 1\nup");
+        Assert.Contains("Sound: trashItems", melted);
+        Assert.True(item == null);
+        Assert.Equal(5, GameManager.Instance.Resource.ValueCount);
+    }
+
+    [Fact]
+    public void UnlockingALayerPaysAndAddsItsRowsTurretsAndObjects()
+    {
+        var host = Play.Start();
+        host.Run("click UnlockLayer2");
+        Assert.NotNull(GameObject.Find("GeneratorGrid/Layer2Overlay"));
+
+        GameManager.Instance.Resource.AddValue(12);
+        host.Run("click UnlockLayer2\nwait 0.1");
+        Assert.Equal(2, GameManager.Instance.Resource.ValueCount);
+        Assert.Null(GameObject.Find("GeneratorGrid/Layer2Overlay"));
+        Assert.Null(GameObject.Find("UnlockLayer2"));
+        Assert.Equal(2, Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None).Length);
+        Assert.Equal(2f, Play.Find<BubbleGrowth>().transform.position.y);
+        Assert.NotNull(GameObject.Find("Generator/LayerRing2"));
+
+        var item = Play.GainBooster(BoosterType.Damage);
+        host.Run("mouse PlayerGrid/Cell 0 0\ndown\nmouse GeneratorGrid/Cell 1 1\nup");
+        Assert.Equal(new Vector2Int(1, 1), item.Position);
+    }
+
+    [Fact]
+    public void SkillsCostResourcesAndCoolDown()
+    {
+        var host = Play.Start();
+        GameManager.Instance.Resource.AddValue(10);
+        Assert.Contains("Sound: bubbleShockWave", host.Run("key Q\nwait 1.5"));
+        Assert.InRange(Play.Find<Image>("ShockWaveSkill/Cooldown").fillAmount, 0.45f, 0.55f);
+        Assert.Equal(5, GameManager.Instance.Resource.ValueCount);
+        host.Run("key Q");
+        Assert.Equal(5, GameManager.Instance.Resource.ValueCount);
+
+        var bubble = Play.Find<BubbleGrowth>();
+        float progress = bubble.Progress;
+        host.Run("key E");
+        Assert.InRange(bubble.Progress, progress + 0.3f, progress + 0.31f);
+        Assert.Equal(0, GameManager.Instance.Resource.ValueCount);
+    }
+
+    [Fact]
+    public void LabelsFollowScoreAndResources()
+    {
+        var host = Play.Start();
+        Assert.Contains("Resource: 0R", host.Run("show ResourceLabel"));
+        host.Run("wait 4");
+        GameManager.Instance.Resource.AddValue(7);
+        string labels = host.Run("show Label");
+        Assert.Contains("Score: " + GameManager.Instance.Score.ValueCount, labels);
+        Assert.Contains("Resource: 7R", labels);
+    }
+}
+
+internal static class Play
+{
+    // A new game in this process: statics that a fresh player process would start empty are emptied.
+    public static Host New(int seed = 1)
+    {
+        var pickups = (List<IInteractable>)typeof(ArenaManager).GetField("interactablesOnScene", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        pickups.Clear();
+        return new Host(seed);
+    }
+
+    public static Host Start(int seed = 1)
+    {
+        var host = New(seed);
+        host.Run("wait 0.5\nclick StartButton\nwait 0.5");
+        return host;
+    }
+
+    public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    public static T Find<T>(string path) => GameObject.Find(path).GetComponent<T>();
+
+    public static string Mouse(Vector3 world)
+    {
+        var point = Camera.main.WorldToScreenPoint(world);
+        return string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", point.x, point.y);
+    }
+
+    public static void StopTurrets()
+    {
+        foreach (var turret in Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None))
+        {
+            turret.enabled = false;
+        }
+    }
+
+    // Gains a booster of the type through the same calls as a booster pickup.
+    public static InventoryItem GainBooster(BoosterType type)
+    {
+        ItemData data;
+        do
+        {
+            data = BoosterRandomizer.Instance.GetRandomBoosterItemData();
+        }
+        while (data.BoosterType != type);
+        GridInventoryController.Instance.InventoryGrid.AddItemToInventory(data);
+        return Find<InventoryItem>();
+    }
+}
