@@ -11,27 +11,11 @@ public class GridBase : IGrid
         _gridSize = gridParameters.GridSize;
         _items = gridParameters.GridInventoryData ?? new InventoryItem[_gridSize.x, _gridSize.y];
         _cellStates = gridParameters.CellStates;
-
-        if (_cellStates == null)
-        {
-            _cellStates = new bool[_gridSize.x, _gridSize.y];
-            for (int x = 0; x < _gridSize.x; x++)
-            {
-                for (int y = 0; y < _gridSize.y; y++)
-                {
-                    _cellStates[x, y] = gridParameters.InventoryShape == null || gridParameters.InventoryShape.IsCellActive(x, y);
-                }
-            }
-        }
-
         return this;
     }
 
     public bool CheckItemFits(InventoryItem item, int x, int y)
     {
-        if (item == null)
-            return false;
-
         bool[] occupied = item.OccupiedGridRotated;
         int width = item.Width;
 
@@ -66,7 +50,7 @@ public class GridBase : IGrid
         {
             for (int ix = 0; ix < width; ix++)
             {
-                if (occupied[iy * width + ix] && IsInside(x + ix, y + iy))
+                if (occupied[iy * width + ix])
                     _items[x + ix, y + iy] = item;
             }
         }

@@ -74,7 +74,7 @@ public class GridInventoryController : MonoBehaviour
         item.transform.SetAsLastSibling();
 
         CursorManager.Instance?.ChangeCursor(CursorType.HoldingItem);
-        AudioManager.Instance?.PlaySFX2D(SFXType.inventoryItemCLick);
+        AudioManager.Instance.PlaySFX2D(SFXType.inventoryItemCLick);
     }
 
     private void FollowMouse()
@@ -115,7 +115,7 @@ public class GridInventoryController : MonoBehaviour
         {
             if (targetGrid == _sourceGrid)
             {
-                AudioManager.Instance?.PlaySFX2D(SFXType.inventoryItemCLick);
+                AudioManager.Instance.PlaySFX2D(SFXType.inventoryItemCLick);
                 targetGrid.MoveItem(item, cell.x, cell.y, _sourcePosition, _sourceOrientation);
                 return;
             }
@@ -127,7 +127,7 @@ public class GridInventoryController : MonoBehaviour
             _sourceGrid.RaiseItemRemoved(item);
             TurnTo(item, newOrientation);
 
-            AudioManager.Instance?.PlaySFX2D(targetGrid is TrashItemGrid ? SFXType.trashItems : SFXType.inventoryItemCLick);
+            AudioManager.Instance.PlaySFX2D(targetGrid is TrashItemGrid ? SFXType.trashItems : SFXType.inventoryItemCLick);
             targetGrid.PlaceItem(item, cell.x, cell.y);
             return;
         }

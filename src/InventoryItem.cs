@@ -40,15 +40,11 @@ public class InventoryItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 
     public void SetRaycastTarget(bool value)
     {
-        if (_image != null)
-            _image.raycastTarget = value;
+        _image.raycastTarget = value;
     }
 
     private void UpdateImage()
     {
-        if (_image == null)
-            return;
-
         _image.sprite = _itemData.Sprite;
         _image.transform.eulerAngles = new Vector3(0f, 0f, -(int)Orientation);
     }

@@ -65,10 +65,7 @@ public class ItemData : IInventoryItemData
     public void SetTier(BoosterTier tier)
     {
         _boosterTier = tier;
-        if (tier == null)
-            _boosterValue = 0f;
-        else
-            _boosterValue = tier.HasRange ? UnityEngine.Random.Range(tier.MinValue, tier.MaxValue) : tier.ExactValue;
+        _boosterValue = tier.HasRange ? UnityEngine.Random.Range(tier.MinValue, tier.MaxValue) : tier.ExactValue;
     }
 
     public float GetBoosterValue() => _boosterValue;

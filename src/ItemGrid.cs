@@ -7,7 +7,6 @@ public class ItemGrid : MonoBehaviour
     [SerializeField] protected InventoryShape _inventoryShape;
     [SerializeField] protected InventoryItem _inventoryItemPrefab;
     [SerializeField] protected RectTransform _rectTransform;
-    [SerializeField] private Color _cellColor = Color.white;
 
     protected GameObject[,] _cells;
     protected bool[,] _cellStates;
@@ -37,7 +36,6 @@ public class ItemGrid : MonoBehaviour
         _gridBase = new GridBase().InitializeGrid(new GridParameters
         {
             GridSize = new Vector2Int(width, height),
-            InventoryShape = _inventoryShape,
             CellStates = _cellStates
         });
     }
@@ -61,7 +59,7 @@ public class ItemGrid : MonoBehaviour
                 cellRect.SetParent(_rectTransform, false);
                 cellRect.localPosition = GetLocalPosition(x, y, 1, 1);
                 cellRect.sizeDelta = new Vector2(cellSize, cellSize);
-                cell.AddComponent<Image>().color = _cellColor;
+                cell.AddComponent<Image>();
                 _cells[x, y] = cell;
             }
         }
@@ -154,7 +152,7 @@ public class ItemGrid : MonoBehaviour
             for (int y = 0; y < _cells.GetLength(1); y++)
             {
                 if (_cells[x, y] != null)
-                    _cells[x, y].GetComponent<Image>().color = _cellColor;
+                    _cells[x, y].GetComponent<Image>().color = Color.white;
             }
         }
     }

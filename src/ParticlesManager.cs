@@ -30,13 +30,7 @@ public class ParticlesManager : MonoBehaviour
 
     public Particle Spawn(ParticleType type, Vector3 position, bool autoDestroy = true)
     {
-        if (!pools.TryGetValue(type, out var pool))
-        {
-            Debug.LogError($"No particle prefab for {type}");
-            return null;
-        }
-
-        Particle particle = pool.Get();
+        Particle particle = pools[type].Get();
         particle.transform.position = position;
         particle.gameObject.SetActive(true);
         particle.Init(autoDestroy);
@@ -47,10 +41,6 @@ public class ParticlesManager : MonoBehaviour
     {
         particle.Release();
         particle.gameObject.SetActive(false);
-
-        if (pools.TryGetValue(particle.ParticleType, out var pool))
-            pool.Release(particle);
-        else
-            Destroy(particle.gameObject);
+        pools[particle.ParticleType].Release(particle);
     }
 }

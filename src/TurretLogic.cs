@@ -64,21 +64,13 @@ public class TurretLogic : MonoBehaviour
 
     private void Fire()
     {
-        float rate = fireRate * (1f + GetModifier(turretModifiers.fireRateGetter));
-        if (rate <= 0f)
-            return;
-
         TurretProjectile projectile = Singleton<ProjectilePoolsManager>.Instance.GetProjectile(projectilePrefab.GetType());
-        if (projectile == null)
-            return;
-
-        Transform origin = firePoint != null ? firePoint : transform;
-        projectile.transform.position = origin.position;
-        projectile.transform.rotation = origin.rotation;
+        projectile.transform.position = firePoint.position;
+        projectile.transform.rotation = firePoint.rotation;
         projectile.gameObject.SetActive(true);
         projectile.Launch(enemy, projectileModifiers);
 
-        cooldown = 1f / rate;
+        cooldown = 1f / (fireRate * (1f + GetModifier(turretModifiers.fireRateGetter)));
     }
 
     private static float GetModifier(Func<float> getter) => getter?.Invoke() ?? 0f;

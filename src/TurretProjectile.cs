@@ -18,9 +18,6 @@ public abstract class TurretProjectile : MonoBehaviour
     public void Launch(Enemy enemy, TurretsController.ProjectileModifiedParametersGettersData data)
     {
         modifiersGettersData = data;
-        if (modifiersGettersData.damageMultiplier == null)
-            modifiersGettersData.damageMultiplier = () => 0f;
-
         SetEnemyRef(enemy);
         flying = true;
     }

@@ -35,8 +35,7 @@ namespace Game
             if (routine == null)
                 return;
 
-            if (host != null)
-                host.StopCoroutine(routine);
+            host.StopCoroutine(routine);
             routine = null;
         }
 
