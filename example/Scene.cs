@@ -78,7 +78,7 @@ public static class Scene
         Add<BubbleAnimation>(bubble, "bubbleGrowth", growth, "fakeBubble", fakeBubble.transform, "startPosition", bubble.transform,
             "distanceToFlew", 5f, "animDuration", 1f);
         var healthController = Add<GeneratorHealthController>(generatorObject, "bubbleGrowth", growth,
-            "generatorHealth", generatorHealth, "healPerSec", 2f);
+            "generatorHealth", generatorHealth, "healPerSec", 5f);
 
         var layerPositions = new List<Transform>();
         var bubblePositions = new List<Transform>();
@@ -119,7 +119,7 @@ public static class Scene
         turret.AddComponent<MeshRenderer>().sharedMaterial = Mat("Turret");
         var firePoint = Obj("FirePoint", turret.transform, new Vector3(0f, 0f, 0.5f));
         var turretPrefab = EngineLoop.Prefab(Add<TurretLogic>(turret, "projectilePrefab", projectilePrefab,
-            "firePoint", firePoint.transform, "fireRate", 2f, "rotationSpeed", 720f));
+            "firePoint", firePoint.transform, "fireRate", 3f, "rotationSpeed", 720f));
         var turretPools = Add<TurretsPoolsManager>(Obj("TurretsPools"), "typesPerTurretPrefab",
             new Dictionary<Type, TurretLogic> { { typeof(TurretLogic), turretPrefab } });
 

@@ -34,7 +34,7 @@ public class JobTests
     {
         var host = Play.New();
         host.Run("wait 0.5\nclick StartButton");
-        Play.StopTurrets();
+        Play.Turrets(false);
         var enemy = EnemyRegistry.ActiveEnemies.Single();
         Assert.InRange(enemy.transform.position.magnitude, 11.5f, 12.01f);
         float distance = enemy.transform.position.magnitude;
@@ -65,10 +65,11 @@ public class JobTests
     [Fact]
     public void EnemiesAtTheGeneratorShrinkTheBubbleThenWearTheGeneratorDown()
     {
-        var host = Play.Start();
-        Play.StopTurrets();
+        var host = Play.New();
+        host.Run("wait 0.5\nclick StartButton");
+        Play.Turrets(false);
         var bubble = Play.Find<BubbleGrowth>();
-        host.Run("wait 2.8");
+        host.Run("wait 3.3");
         float grown = bubble.Progress;
         host.Run("wait 0.5");
         Assert.True(bubble.Progress < grown - 0.1f);
@@ -76,14 +77,18 @@ public class JobTests
         string hurt = host.Run("wait 12\nshow HealthFill");
         Assert.Contains("HealthFill: fill 0.", hurt);
         Assert.Contains("alpha 1.00", hurt);
-        Assert.True(Play.Find<Image>("HealthFill").color.r > 0f);
+        Play.Turrets(true);
+        Play.Until(host, () => Play.Find<Image>("HealthFill").canvasRenderer.GetAlpha() == 0f);
+        Assert.Contains("HealthFill: fill 1.00", host.Run("wait 1\nshow HealthFill"));
 
+        Play.Turrets(false);
         bool lost = false;
-        for (int i = 0; i < 40 && !lost; i++)
+        for (int i = 0; i < 60 && !lost; i++)
         {
             lost = host.Run("wait 0.5").Contains("You lost! git gud");
         }
         Assert.True(lost);
+        Assert.True(Play.Find<Image>("HealthFill").color.r > 0f);
         var enemy = EnemyRegistry.ActiveEnemies[0];
         var position = enemy.transform.position;
         host.Run("wait 1");
@@ -99,7 +104,7 @@ public class JobTests
     {
         var host = Play.Start();
         host.Run("wait 3.9");
-        Play.StopTurrets();
+        Play.Turrets(false);
         host.Run("wait 3");
         Assert.True(EnemyRegistry.ActiveEnemies.Count >= 2);
         int score = GameManager.Instance.Score.ValueCount;
@@ -130,17 +135,17 @@ public class JobTests
     public void HoldingTheMouseOnPickupsGivesResourcesAndBoosterItems()
     {
         var host = Play.Start();
-        host.Run("wait 14");
-        var booster = GameObject.Find("BoosterPickup(Clone)");
-        var resource = GameObject.Find("ResourcePickup(Clone)");
+        Play.Until(host, () => Play.Apart<BoosterInteractable>() != null && Play.Apart<ResourceInteractable>() != null);
+        var booster = Play.Apart<BoosterInteractable>();
+        var resource = Play.Apart<ResourceInteractable>();
 
-        string gained = host.Run("mouse BoosterPickup(Clone)\ndown\nup\nwait 0.5");
+        string gained = host.Run(Play.Mouse(booster.transform.position) + "\ndown\nup\nwait 0.5");
         Assert.Contains("Sound: itemPickedUp", gained);
         Assert.Contains("Gained ", gained);
         Assert.True(booster == null);
         Assert.NotNull(Play.Find<InventoryItem>());
 
-        host.Run("mouse ResourcePickup(Clone)\ndown\nup\nwait 0.5");
+        host.Run(Play.Mouse(resource.transform.position) + "\ndown\nup\nwait 0.5");
         Assert.Equal(10, GameManager.Instance.Resource.ValueCount);
         Assert.True(resource == null);
     }
@@ -149,9 +154,10 @@ public class JobTests
     public void UsableItemsDropOnEnemiesAndStunThem()
     {
         var host = Play.Start();
-        Play.StopTurrets();
-        host.Run("wait 5");
-        var item = ArenaManager.InteractablesOnScene.OfType<BubbleItem>().Last();
+        Play.Turrets(false);
+        Play.Until(host, () => Object.FindObjectOfType<BubbleItem>() != null);
+        host.Run("wait 1");
+        var item = Play.Find<BubbleItem>();
         string held = host.Run(Play.Mouse(item.transform.position) + "\ndown\nwait 0.2\nshow Decal");
         Assert.Contains("/Decal(Clone)", held);
 
@@ -282,6 +288,19 @@ internal static class Play
         return host;
     }
 
+    public static void Until(Host host, System.Func<bool> condition)
+    {
+        for (int i = 0; i < 60 && !condition(); i++)
+        {
+            host.Run("wait 0.5");
+        }
+        Assert.True(condition());
+    }
+
+    // A pickup of the type that no other pickup covers, so that a click takes that one.
+    public static T Apart<T>() where T : IInteractable => ArenaManager.InteractablesOnScene.OfType<T>().FirstOrDefault(pickup => pickup != null
+        && ArenaManager.InteractablesOnScene.All(other => other == null || other == pickup || Vector3.Distance(other.transform.position, pickup.transform.position) > 1.5f));
+
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     public static T Find<T>(string path) => GameObject.Find(path).GetComponent<T>();
@@ -292,11 +311,11 @@ internal static class Play
         return string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", point.x, point.y);
     }
 
-    public static void StopTurrets()
+    public static void Turrets(bool enabled)
     {
         foreach (var turret in Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None))
         {
-            turret.enabled = false;
+            turret.enabled = enabled;
         }
     }
 
