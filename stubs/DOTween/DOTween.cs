@@ -78,12 +78,6 @@ namespace DG.Tweening
             return On(DOTween.To(() => target.localScale, x => target.localScale = x, endValue, duration), target);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue,
-            float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
-
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this Graphic target, Color endValue,
             float duration)
         {

@@ -36,8 +36,6 @@ namespace DG.Tweening
         private bool started;
         private float time;
 
-        public bool IsActive() => active;
-
         public void Kill(bool complete = false)
         {
             if (active && complete)
@@ -89,10 +87,6 @@ namespace DG.Tweening
             onComplete?.Invoke();
         }
     }
-
-    public abstract class Tweener : Tween
-    {
-    }
 }
 
 namespace DG.Tweening.Core
@@ -100,7 +94,7 @@ namespace DG.Tweening.Core
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+    public class TweenerCore<T1, T2, TPlugOptions> : Tween where TPlugOptions : struct
     {
         private readonly DOGetter<T1> getter;
         private readonly DOSetter<T1> setter;

@@ -30,7 +30,6 @@ namespace UnityEngine
         public readonly float height;
 
         public SpaceAttribute() => height = 8;
-        public SpaceAttribute(float height) => this.height = height;
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -17,11 +17,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
-        public float pitch = 1;
         public float spatialBlend;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
 
         private bool playing;

@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -42,7 +38,7 @@ namespace UnityEngine
         public override bool keepWaiting => !m_Predicate();
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal int sceneIndex, steps;
         internal SceneManagement.LoadSceneMode mode;
@@ -52,7 +48,7 @@ namespace UnityEngine
         public bool allowSceneActivation { get; set; } = true;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private static readonly List<Coroutine> running = new List<Coroutine>();
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -83,9 +79,6 @@ namespace UnityEngine
         }
 
         internal void Stop() => done = true;
-
-        internal static void StopAll(MonoBehaviour owner, IEnumerator routine) =>
-            running.ForEach(co => co.done |= ReferenceEquals(co.owner, owner) && (routine == null || co.routine == routine));
 
         internal static void StopOn(GameObject go) => running.ForEach(co => co.done |= ReferenceEquals(co.owner.m_GameObject, go));
 

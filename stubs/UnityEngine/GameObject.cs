@@ -14,10 +14,6 @@ namespace UnityEngine
         internal bool persistent, m_Active = true;
         private Transform m_Transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, SceneManager.SceneForNew())
         {
         }
@@ -39,13 +35,10 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => m_Active;
-        public Scene scene => new Scene(sceneData);
         internal bool Inert => sceneData == null || sceneData.building;
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public bool activeInHierarchy => m_Active && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
 
@@ -100,10 +93,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -153,19 +144,10 @@ namespace UnityEngine
         public string tag
         {
             get => m_GameObject.tag;
-            set => m_GameObject.tag = value;
         }
 
-        public bool CompareTag(string tag) => m_GameObject.tag == tag;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null,
-            SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -181,15 +163,11 @@ namespace UnityEngine
                 EngineLoop.Sync(this);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine);
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopCoroutine(IEnumerator routine) => Coroutine.StopAll(this, routine);
-        public void StopAllCoroutines() => Coroutine.StopAll(this, null);
     }
 }

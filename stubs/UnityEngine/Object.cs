@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public enum Space
     {
-        World,
         Self
     }
 
@@ -49,7 +48,6 @@ namespace UnityEngine
         private static bool IsNull(Object o) => (object)o == null || o.destroyed;
         public static bool operator ==(Object x, Object y) => IsNull(x) || IsNull(y) ? IsNull(x) && IsNull(y) : ReferenceEquals(x, y);
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object exists) => !IsNull(exists);
 
         internal Object ShallowCopy()
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Acceleration = 5,
         Impulse = 1,
         VelocityChange = 2
     }
@@ -22,21 +21,11 @@ namespace UnityEngine
     {
         private static readonly string[] names = new string[32];
 
-        static LayerMask()
-        {
-            names[0] = "Default";
-            names[1] = "TransparentFX";
-            names[2] = "Ignore Raycast";
-            names[4] = "Water";
-            names[5] = "UI";
-        }
-
         private int m_Mask;
 
         public int value
         {
             get => m_Mask;
-            set => m_Mask = value;
         }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
@@ -46,8 +35,6 @@ namespace UnityEngine
         {
             names[layer] = name;
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 
         public static int NameToLayer(string layerName) => System.Array.IndexOf(names, layerName);
 
@@ -82,7 +69,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public struct ContactPoint
@@ -155,7 +141,6 @@ namespace UnityEngine
         public Vector3 position
         {
             get => transform.position;
-            set => transform.position = value;
         }
 
         public Quaternion rotation

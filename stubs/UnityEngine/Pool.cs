@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Pool
 {
-    public class ObjectPool<T> : IDisposable where T : class
+    public class ObjectPool<T> where T : class
     {
         private readonly Stack<T> stack;
         private readonly Func<T> createFunc;
@@ -35,8 +35,6 @@ namespace UnityEngine.Pool
         }
 
         public int CountAll { get; private set; }
-        public int CountActive => CountAll - CountInactive;
-        public int CountInactive => stack.Count;
 
         public T Get()
         {
@@ -71,17 +69,5 @@ namespace UnityEngine.Pool
                 actionOnDestroy?.Invoke(element);
             }
         }
-
-        public void Clear()
-        {
-            foreach (T element in stack)
-            {
-                actionOnDestroy?.Invoke(element);
-            }
-            stack.Clear();
-            CountAll = 0;
-        }
-
-        public void Dispose() => Clear();
     }
 }

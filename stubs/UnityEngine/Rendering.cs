@@ -60,7 +60,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => values[name] = value;
         public void SetFloat(string name, float value) => values[name] = value;
         public Color GetColor(string name) => values.TryGetValue(name, out object v) && v is Color c ? c : default;
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
         public void Clear() => values.Clear();
 
         internal void CopyTo(MaterialPropertyBlock dest)
@@ -75,20 +74,12 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_Material;
         private bool instanced;
         private MaterialPropertyBlock block;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
-
         public Material sharedMaterial
         {
-            get => m_Material;
             set
             {
                 m_Material = value;
@@ -178,9 +169,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public class Texture : Object
@@ -231,7 +220,6 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto = 0,
         ForceSoftware = 1
     }
 
@@ -259,19 +247,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private bool playing;
-
-        public bool isPlaying => playing && gameObject.activeInHierarchy;
-
-        public void Play(bool withChildren = true)
-        {
-            playing = true;
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            playing = false;
-        }
     }
 
     public static class Gizmos

@@ -27,7 +27,6 @@ namespace UnityEngine.SceneManagement
             this.data = data;
         }
 
-        public int buildIndex => data?.buildIndex ?? -1;
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
         public bool IsValid() => data != null && SceneManager.scenes.Contains(data);

@@ -17,9 +17,6 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
         public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -37,14 +34,7 @@ namespace UnityEngine
 
         public Vector3 eulerAngles
         {
-            get => rotation.eulerAngles;
             set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
         }
 
         public Transform parent
@@ -64,8 +54,6 @@ namespace UnityEngine
                 t = t?.children.Find(c => c.gameObject.m_Name == part);
             return t;
         }
-
-        public int GetSiblingIndex() => m_Parent?.children.IndexOf(this) ?? gameObject.sceneData?.roots.IndexOf(gameObject) ?? 0;
 
         public void SetAsLastSibling()
         {
@@ -125,8 +113,6 @@ namespace UnityEngine
                 rect.sizeDelta = other.sizeDelta;
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Rotate(Quaternion.Euler(eulers), relativeTo);
-
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) =>
             Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
 
@@ -136,12 +122,6 @@ namespace UnityEngine
                 localRotation *= by;
             else
                 rotation = by * rotation;
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            if (worldPosition != position)
-                rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
         }
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
@@ -159,6 +139,5 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get; set; }
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }

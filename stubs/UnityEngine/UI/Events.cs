@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(TAction call) => calls.Remove(call);
 
-        public void RemoveAllListeners() => calls.Clear();
-
         protected void Call(Action<TAction> invoke)
         {
             foreach (TAction call in calls.ToArray())
