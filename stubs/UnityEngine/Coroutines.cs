@@ -53,7 +53,6 @@ namespace UnityEngine
         private static readonly List<Coroutine> running = new List<Coroutine>();
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private MonoBehaviour owner;
-        private IEnumerator routine;
         private int resumeFrame;
         private float wakeTime;
         private object waitingFor;
@@ -65,13 +64,12 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null || owner.gameObject == null || !owner.gameObject.activeInHierarchy)
+            if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError(routine == null ? "Coroutine routine is null"
-                    : "Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             running.Add(co);
             co.Run();
