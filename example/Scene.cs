@@ -60,7 +60,7 @@ public static class Scene
             { CursorType.HoldingItem, new Texture2D(32, 32) },
         }, "delay", 0.2f);
 
-        var arena = Add<ArenaManager>(Obj("Arena"), "arenaRadius", 12f);
+        Add<ArenaManager>(Obj("Arena"), "arenaRadius", 12f);
 
         // Generator, bubble and turret layers.
         var generatorObject = Obj("Generator");
