@@ -162,8 +162,7 @@ public class JobTests
         Assert.Contains("/Decal(Clone)", held);
 
         var enemy = EnemyRegistry.ActiveEnemies.OrderBy(e => e.transform.position.magnitude).Last();
-        string dropped = host.Run(Play.Mouse(enemy.transform.position) + "\nwait 0.1\nup\nwait 0.5");
-        Assert.Contains("Sound: itemDropedCollision", dropped);
+        Assert.Contains("Sound: itemDropedCollision", Play.DropOn(host, enemy));
         Assert.True(item == null);
         Assert.Equal(0f, enemy.EnemySpeed);
         Assert.True(enemy.BubbleAnimationEventHandler.gameObject.activeSelf);
@@ -171,6 +170,20 @@ public class JobTests
         host.Run("wait 2.5");
         Assert.True(enemy.EnemySpeed > 0f);
         Assert.False(enemy.BubbleAnimationEventHandler.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SoapKillsTheEnemyItLandsOn()
+    {
+        var host = Play.Start();
+        Play.Turrets(false);
+        Play.Until(host, () => Object.FindObjectsByType<SoapItem>(FindObjectsSortMode.None).Any(soap => soap.transform.Find("Soap").gameObject.activeSelf));
+        var item = Object.FindObjectsByType<SoapItem>(FindObjectsSortMode.None).First(soap => soap.transform.Find("Soap").gameObject.activeSelf);
+        host.Run(Play.Mouse(item.transform.position) + "\ndown\nwait 0.2");
+
+        var enemy = EnemyRegistry.ActiveEnemies.OrderBy(e => e.transform.position.magnitude).Last();
+        Assert.Contains("Sound: EnemyDied", Play.DropOn(host, enemy));
+        Assert.DoesNotContain(enemy, EnemyRegistry.ActiveEnemies);
     }
 
     [Fact]
@@ -310,6 +323,9 @@ internal static class Play
         var point = Camera.main.WorldToScreenPoint(world);
         return string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", point.x, point.y);
     }
+
+    // Moves the held item over the enemy and lets it fall there.
+    public static string DropOn(Host host, Enemy enemy) => host.Run(Mouse(enemy.transform.position) + "\nwait 0.1\nup\nwait 0.5");
 
     public static void Turrets(bool enabled)
     {
