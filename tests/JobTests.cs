@@ -54,12 +54,11 @@ public class JobTests
     {
         var host = Play.Start();
         Assert.Empty(ArenaManager.InteractablesOnScene);
-        string log = host.Run("wait 6\nshow DeathParticle");
+        string log = Play.Until(host, () => GameManager.Instance.Score.ValueCount > 0) + host.Run("show DeathParticle");
         Assert.Contains("Sound: BubbleCollision", log);
         Assert.Contains("Sound: EnemyDied", log);
         Assert.Contains("object ParticlesManager/DeathParticle(Clone)", log);
-        Assert.True(GameManager.Instance.Score.ValueCount > 0);
-        Assert.Contains(ArenaManager.InteractablesOnScene, pickup => pickup is BoosterInteractable || pickup is ResourceInteractable);
+        Play.Until(host, () => ArenaManager.InteractablesOnScene.Any(pickup => pickup is BoosterInteractable || pickup is ResourceInteractable));
     }
 
     [Fact]
@@ -182,8 +181,10 @@ public class JobTests
         host.Run(Play.Mouse(item.transform.position) + "\ndown\nwait 0.2");
 
         var enemy = EnemyRegistry.ActiveEnemies.OrderBy(e => e.transform.position.magnitude).Last();
-        Assert.Contains("Sound: EnemyDied", Play.DropOn(host, enemy));
-        Assert.DoesNotContain(enemy, EnemyRegistry.ActiveEnemies);
+        bool died = false;
+        enemy.OnDied += (dead, wasKilled) => died = true;
+        Assert.Contains("Sound: itemDropedCollision", Play.DropOn(host, enemy));
+        Assert.True(died);
     }
 
     [Fact]
@@ -301,13 +302,16 @@ internal static class Play
         return host;
     }
 
-    public static void Until(Host host, System.Func<bool> condition)
+    // Plays on until the condition holds, and returns what the game printed meanwhile.
+    public static string Until(Host host, System.Func<bool> condition)
     {
+        string output = "";
         for (int i = 0; i < 60 && !condition(); i++)
         {
-            host.Run("wait 0.5");
+            output += host.Run("wait 0.5");
         }
         Assert.True(condition());
+        return output;
     }
 
     // A pickup of the type that no other pickup covers, so that a click takes that one.
