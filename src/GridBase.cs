@@ -16,26 +16,15 @@ public class GridBase : IGrid
 
     public bool CheckItemFits(InventoryItem item, int x, int y)
     {
-        bool[] occupied = item.OccupiedGridRotated;
-        int width = item.Width;
-
-        for (int iy = 0; iy < item.Height; iy++)
+        foreach (Vector2Int cell in item.Cells(x, y))
         {
-            for (int ix = 0; ix < width; ix++)
-            {
-                if (!occupied[iy * width + ix])
-                    continue;
+            if (!IsInside(cell.x, cell.y) || !_cellStates[cell.x, cell.y])
+                return false;
 
-                int cellX = x + ix;
-                int cellY = y + iy;
-                if (!IsInside(cellX, cellY) || !_cellStates[cellX, cellY])
-                    return false;
-
-                // Unity's null: a destroyed item leaves its cells free.
-                InventoryItem other = _items[cellX, cellY];
-                if (other != null && other != item)
-                    return false;
-            }
+            // Unity's null: a destroyed item leaves its cells free.
+            InventoryItem other = _items[cell.x, cell.y];
+            if (other != null && other != item)
+                return false;
         }
 
         return true;
@@ -43,16 +32,9 @@ public class GridBase : IGrid
 
     public void PlaceItem(InventoryItem item, int x, int y)
     {
-        bool[] occupied = item.OccupiedGridRotated;
-        int width = item.Width;
-
-        for (int iy = 0; iy < item.Height; iy++)
+        foreach (Vector2Int cell in item.Cells(x, y))
         {
-            for (int ix = 0; ix < width; ix++)
-            {
-                if (occupied[iy * width + ix])
-                    _items[x + ix, y + iy] = item;
-            }
+            _items[cell.x, cell.y] = item;
         }
 
         item.Position = new Vector2Int(x, y);
@@ -76,14 +58,7 @@ public class GridBase : IGrid
         return item;
     }
 
-    public InventoryItem GetItem(int x, int y)
-    {
-        if (!IsInside(x, y))
-            return null;
-
-        InventoryItem item = _items[x, y];
-        return item == null ? null : item;
-    }
+    public InventoryItem GetItem(int x, int y) => IsInside(x, y) ? _items[x, y] : null;
 
     public void UpdateCellStates(bool[,] cellStates)
     {

@@ -87,10 +87,7 @@ public class GridInventoryController : MonoBehaviour
 
     private void HighlightCells()
     {
-        if (_highlightedGrid != null)
-            _highlightedGrid.ClearHighlights();
-        _highlightedGrid = null;
-
+        ClearHighlight();
         if (_focusedGrid != null && _focusedGrid.TryGetCell(Input.mousePosition, out Vector2Int cell))
         {
             _focusedGrid.HighlightItemCells(_heldItem, cell.x, cell.y);
@@ -103,10 +100,7 @@ public class GridInventoryController : MonoBehaviour
         InventoryItem item = _heldItem;
         ItemGrid targetGrid = _focusedGrid;
         _heldItem = null;
-
-        if (_highlightedGrid != null)
-            _highlightedGrid.ClearHighlights();
-        _highlightedGrid = null;
+        ClearHighlight();
 
         item.SetRaycastTarget(true);
         CursorManager.Instance?.ChangeCursor(CursorType.Normal);
@@ -134,6 +128,13 @@ public class GridInventoryController : MonoBehaviour
 
         TurnTo(item, _sourceOrientation);
         _sourceGrid.RestoreItem(item, _sourcePosition.x, _sourcePosition.y);
+    }
+
+    private void ClearHighlight()
+    {
+        if (_highlightedGrid != null)
+            _highlightedGrid.ClearHighlights();
+        _highlightedGrid = null;
     }
 
     private static void TurnTo(InventoryItem item, Orientation orientation)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -31,6 +32,22 @@ public class InventoryItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     }
 
     public float GetBoosterValue() => _itemData.GetBoosterValue();
+
+    // The grid cells the item takes with its top-left cell at (x, y), as it is turned now.
+    public IEnumerable<Vector2Int> Cells(int x, int y)
+    {
+        bool[] occupied = OccupiedGridRotated;
+        int width = Width;
+
+        for (int iy = 0; iy < Height; iy++)
+        {
+            for (int ix = 0; ix < width; ix++)
+            {
+                if (occupied[iy * width + ix])
+                    yield return new Vector2Int(x + ix, y + iy);
+            }
+        }
+    }
 
     public void Rotate()
     {

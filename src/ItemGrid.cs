@@ -128,20 +128,11 @@ public class ItemGrid : MonoBehaviour
     public void HighlightItemCells(InventoryItem item, int x, int y)
     {
         Color color = CheckItemFits(item, x, y) ? Color.green : Color.red;
-        bool[] occupied = item.OccupiedGridRotated;
 
-        for (int iy = 0; iy < item.Height; iy++)
+        foreach (Vector2Int cell in item.Cells(x, y))
         {
-            for (int ix = 0; ix < item.Width; ix++)
-            {
-                int cellX = x + ix;
-                int cellY = y + iy;
-                if (!occupied[iy * item.Width + ix] || cellX >= _inventoryShape.Width || cellY >= _inventoryShape.Height)
-                    continue;
-
-                if (_cells[cellX, cellY] != null && _cellStates[cellX, cellY])
-                    _cells[cellX, cellY].GetComponent<Image>().color = color;
-            }
+            if (cell.x < _inventoryShape.Width && cell.y < _inventoryShape.Height && _cells[cell.x, cell.y] != null && _cellStates[cell.x, cell.y])
+                _cells[cell.x, cell.y].GetComponent<Image>().color = color;
         }
     }
 
