@@ -176,8 +176,9 @@ public class JobTests
     {
         var host = Play.Start();
         Play.Turrets(false);
-        Play.Until(host, () => Object.FindObjectsByType<SoapItem>(FindObjectsSortMode.None).Any(soap => soap.transform.Find("Soap").gameObject.activeSelf));
-        var item = Object.FindObjectsByType<SoapItem>(FindObjectsSortMode.None).First(soap => soap.transform.Find("Soap").gameObject.activeSelf);
+        SoapItem Soap() => Object.FindObjectsByType<SoapItem>(FindObjectsSortMode.None).FirstOrDefault(soap => soap.transform.Find("Soap").gameObject.activeSelf);
+        Play.Until(host, () => Soap() != null);
+        var item = Soap();
         host.Run(Play.Mouse(item.transform.position) + "\ndown\nwait 0.2");
 
         var enemy = EnemyRegistry.ActiveEnemies.OrderBy(e => e.transform.position.magnitude).Last();
@@ -195,7 +196,8 @@ public class JobTests
         Assert.Contains("ItemName: Damage Booster", host.Run("mouse PlayerGrid/Cell 0 0\nwait 0.5\nshow ItemName"));
 
         host.Run("down\nmouse PlayerGrid/Cell 2 1\nkey R");
-        Assert.True(Play.Find<Image>("PlayerGrid/Cell 2 1").color.g > Play.Find<Image>("PlayerGrid/Cell 2 1").color.r);
+        var highlight = Play.Find<Image>("PlayerGrid/Cell 2 1").color;
+        Assert.True(highlight.g > highlight.r);
         host.Run("up");
         Assert.Equal(new Vector2Int(2, 1), item.Position);
         Assert.Equal(Orientation.Right, item.Orientation);
