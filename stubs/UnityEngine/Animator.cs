@@ -25,7 +25,7 @@ namespace UnityEngine
             m_Clips.Add(new Clip { state = state, length = length, endEvent = endEvent });
         }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0)
+        public void Play(string stateName)
         {
             Clip clip = m_Clips.Find(c => c.state == stateName);
             if (clip == null)
@@ -34,7 +34,7 @@ namespace UnityEngine
                 return;
             }
             current = clip;
-            clipTime = Mathf.Clamp01(normalizedTime) * clip.length;
+            clipTime = 0f;
         }
 
         internal static void TickAll(float dt)

@@ -6,6 +6,7 @@ using System.Reflection;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -28,6 +29,7 @@ namespace UnityEngine
             Guard(Physics.ResetState);
             Guard(DOTween.ResetState);
             Guard(EventSystem.ResetState);
+            Graphic.ResetFades();
         }
 
         public static void Frame()
@@ -35,6 +37,7 @@ namespace UnityEngine
             RunStarts();
             Broadcast("FixedUpdate");
             Guard(() => Physics.Step(Time.fixedDeltaTime));
+            Guard(() => Graphic.TickFades(Time.deltaTime));
             Guard(EventSystem.Tick);
             RunStarts();
             Broadcast("Update");

@@ -35,7 +35,6 @@ namespace UnityEngine.EventSystems
 
         internal static void Tick()
         {
-            Graphic.TickFades(Time.deltaTime);
             Vector3 mouse = Input.mousePosition;
             pointer.position = new Vector2(mouse.x, mouse.y);
             Graphic top = null;
@@ -80,7 +79,6 @@ namespace UnityEngine.EventSystems
         {
             hovered.Clear();
             pressed = null;
-            Graphic.ResetFades();
         }
 
         private static Graphic Raycast(Transform t, Vector2 point, Graphic top)
