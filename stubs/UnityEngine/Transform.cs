@@ -113,16 +113,7 @@ namespace UnityEngine
                 rect.sizeDelta = other.sizeDelta;
         }
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) =>
-            Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
-
-        private void Rotate(Quaternion by, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-                localRotation *= by;
-            else
-                rotation = by * rotation;
-        }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => localRotation *= Quaternion.AngleAxis(angle, axis);
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
