@@ -27,6 +27,14 @@ public class JobTests
         Assert.Single(Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None));
         Assert.DoesNotContain("IntroPanel", host.Run("wait 1\nshow IntroPanel"));
         Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+
+        // A scene not flagged to become active loads all the same, and the game's scene stays active.
+        host = Play.New();
+        var scenes = (System.Array)typeof(ScenesSetupManager).GetField("scenesToLoad", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Play.Find<ScenesSetupManager>());
+        scenes.SetValue(global::Scene.Set(scenes.GetValue(0), "setAsActive", false), 0);
+        host.Run("wait 0.5\nclick StartButton\nwait 1");
+        Assert.True(SceneManager.GetSceneByBuildIndex(1).isLoaded);
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

@@ -43,8 +43,7 @@ namespace Game
             {
                 if (asyncOperation.progress >= 0.9f)
                 {
-                    // Activation is released only for scenes flagged setAsActive.
-                    asyncOperation.allowSceneActivation = sceneData.setAsActive;
+                    asyncOperation.allowSceneActivation = true;
                 }
                 yield return null;
             }
