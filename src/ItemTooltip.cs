@@ -15,8 +15,9 @@ public class ItemTooltip : MonoBehaviour
     {
         if (item != null)
         {
-            // Starting from zero scale makes every show replay the pop-in, even if the last close
-            // tween was cut short.
+            // The tweens still running, such as a close that would hide the panel, are killed, and
+            // starting from zero scale makes every show replay the pop-in.
+            DOTween.Kill(rectTransform);
             rectTransform.localScale = Vector3.zero;
             // Starts 50 units below the item and rises to 25 above, so an item at y=100 animates
             // from 50 to 125 over 0.3 seconds.

@@ -213,6 +213,10 @@ public class JobTests
         host.Run("down\nkey R\nmouse 100 100\nup");
         Assert.Equal(new Vector2Int(2, 1), item.Position);
         Assert.Equal(Orientation.Right, item.Orientation);
+
+        // Going from one item straight onto another keeps the tooltip up, with the second one's name.
+        Play.GainBooster(BoosterType.AttackSpeed);
+        Assert.Contains("ItemName: AttackSpeed Booster", host.Run("mouse PlayerGrid/Cell 2 1\nwait 0.5\nmouse PlayerGrid/Cell 0 0\nwait 0.5\nshow ItemName"));
     }
 
     [Fact]

@@ -32,6 +32,15 @@ namespace DG.Tweening
             return Add(new TweenerCore<Color, Color, ColorOptions>(getter, setter, endValue, duration, Color.Lerp));
         }
 
+        public static void Kill(object target)
+        {
+            foreach (Tween tween in tweens)
+            {
+                if (ReferenceEquals(tween.target, target))
+                    tween.Kill();
+            }
+        }
+
         internal static void Tick(float deltaTime)
         {
             foreach (Tween tween in tweens.ToArray())
