@@ -194,14 +194,17 @@ public class GeneratorItemGrid : ItemGrid
     /// <summary>
     /// The occupancy grid is read row by row at y * width + x. With width 2, cell (1,1) is index 3.
     /// Each occupied cell maps to absolute row position.y + y, and the first row group containing
-    /// that row wins. Rows outside every group add nothing.
+    /// that row wins. Rows outside every group add nothing. With an orientation, width and height
+    /// are the unturned shape's, and a quarter turn swaps them.
     /// </summary>
     public HashSet<int> GetAffectedLayers(Vector2Int position, int width, int height, bool[] occupiedGrid, Orientation? orientation)
     {
         bool[] grid = occupiedGrid;
         if(orientation != null)
         { 
-            grid = RotateGrid(occupiedGrid, (Orientation)orientation); 
+            grid = RotateGrid(occupiedGrid, width, height, (Orientation)orientation); 
+            if (orientation == Orientation.Right || orientation == Orientation.Left)
+                (width, height) = (height, width);
         }
 
         HashSet<int> affectedLayers = new HashSet<int>();
@@ -229,13 +232,8 @@ public class GeneratorItemGrid : ItemGrid
         return affectedLayers;
     }
 
-    private bool[] RotateGrid(bool[] originalGrid, Orientation orientation)
+    private bool[] RotateGrid(bool[] originalGrid, int width, int height, Orientation orientation)
     {
-        // The shape is taken as square. Nine cells give 3 by 3, while six cells give width 2 (sqrt
-        // 2.45 rounded) and height 3.
-        int width = Mathf.RoundToInt(Mathf.Sqrt(originalGrid.Length));
-        int height = originalGrid.Length / width;
-
         bool[] rotatedGrid = originalGrid;
 
         switch (orientation)

@@ -234,6 +234,13 @@ public class JobTests
         host.Run("mouse GeneratorGrid/Cell 0 0\ndown\nmouse PlayerGrid/Cell 3 2\nup\nwait 0.1");
         Assert.Single(Object.FindObjectsByType<TurretLogic>(FindObjectsSortMode.None));
         Assert.DoesNotContain("TurretAmount", host.Run("show Layer1Bonuses"));
+
+        // A two-cell item turned flat on the first row and moved along it leaves the first layer only.
+        var removedFrom = new List<int>();
+        GridInventoryController.Instance.OnBoosterRemoved += (removed, layer) => removedFrom.Add(layer);
+        Play.GainBooster(BoosterType.DropRate);
+        host.Run("mouse PlayerGrid/Cell 0 0\ndown\nkey R\nmouse GeneratorGrid/Cell 0 0\nup\ndown\nmouse GeneratorGrid/Cell 2 0\nup");
+        Assert.Equal(new[] { 1 }, removedFrom);
     }
 
     [Fact]
