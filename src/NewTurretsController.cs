@@ -104,7 +104,7 @@ public class NewTurretsController
         // slot.
         layers.Add(newLayer);
         newLayer.Init(layers.Count - 1, layerPositions[layers.Count - 1].position, generatorTransform, 
-            (type) => effectsPerLayerGetter.Invoke(type, newLayer.LayerNumber));
+            (type) => effectsPerLayerGetter.Invoke(type, newLayer.LayerNumber), enemy => UnsubscribeFromEnemyDeath(enemy, false));
         layers[^1].SetTurretsAmount(1);
 
         // Listeners receive the new count, which is one-based: the first layer raises 1.
@@ -164,6 +164,7 @@ public class NewTurretsController
         };
         private Vector3 layerPosition;
         private Transform generatorTransform;
+        private Action<Enemy> onTargetFreed;
 
 
         private TurretsController.TurretModifiedParametersGettersData turretModifiersGetters;
@@ -174,11 +175,12 @@ public class NewTurretsController
             public Func<int> turretsLevelGetter;
         }
 
-        public void Init(int layerNumber, Vector3 layerPosition, Transform generatorTransform, Func<BoosterType, List<float>> boosterEffectsGetters)
+        public void Init(int layerNumber, Vector3 layerPosition, Transform generatorTransform, Func<BoosterType, List<float>> boosterEffectsGetters, Action<Enemy> onTargetFreed)
         {
             this.layerNumber = layerNumber;
             this.layerPosition = layerPosition;
             this.generatorTransform = generatorTransform;
+            this.onTargetFreed = onTargetFreed;
             turretModifiersGetters = new TurretsController.TurretModifiedParametersGettersData()
             {
                 rotationSpeedGetter = () => boosterEffectsGetters.Invoke(BoosterType.RotationSpeed)?.Sum() ?? 0,
@@ -272,11 +274,12 @@ public class NewTurretsController
             if (turrets.Count == 1) return;
 
             // Turrets are removed newest-first, and their target entry is dropped so the pool gets
-            // an idle turret.
+            // an idle turret; the controller is told that the target is free again.
             TurretLogic lastTurret = turrets[^1];
             
             turrets.Remove(lastTurret);
-            currentTargetsData.Remove(lastTurret);
+            if (currentTargetsData.Remove(lastTurret, out Enemy target))
+                onTargetFreed.Invoke(target);
             lastTurret.gameObject.SetActive(false);
             
             Singleton<TurretsPoolsManager>.Instance.ReturnTurret(lastTurret);

@@ -241,6 +241,20 @@ public class JobTests
         Play.GainBooster(BoosterType.DropRate);
         host.Run("mouse PlayerGrid/Cell 0 0\ndown\nkey R\nmouse GeneratorGrid/Cell 0 0\nup\ndown\nmouse GeneratorGrid/Cell 2 0\nup");
         Assert.Equal(new[] { 1 }, removedFrom);
+
+        // A turret taken away with its target leaves that enemy to the turret that stays.
+        host = Play.Start();
+        Play.Turrets(false);
+        Play.GainBooster(BoosterType.TurretAmount);
+        host.Run("mouse PlayerGrid/Cell 0 0\ndown\nmouse GeneratorGrid/Cell 0 0\nup");
+        Play.Turrets(false);
+        Play.Until(host, () => EnemyRegistry.ActiveEnemies.Count == 2);
+        host.Run("mouse GeneratorGrid/Cell 0 0\ndown\nmouse PlayerGrid/Cell 0 0\nup");
+        bool? shot = null;
+        EnemyRegistry.ActiveEnemies[1].OnDied += (dead, wasKilled) => shot ??= !wasKilled;
+        Play.Turrets(true);
+        Play.Until(host, () => shot != null);
+        Assert.True(shot);
     }
 
     [Fact]
