@@ -7,12 +7,12 @@ public class SimpleTurretProjectile : TurretProjectile
     private float CurrentDamage
     {
         // The multiplier adds to base damage: dmg 10 with a multiplier of 0.5 gives 15.
-        get => (dmg + dmg * modifiersGettersData.damageMultiplier?.Invoke()) ?? 0;
+        get => dmg + dmg * (modifiersGettersData.damageMultiplier?.Invoke() ?? 0);
     }
 
     protected override void OnHit(Enemy enemy)
     {
-        enemy?.EnemyHealth.ApplyDamage(this.dmg + (this.dmg * modifiersGettersData.damageMultiplier.Invoke()), false);
+        enemy?.EnemyHealth.ApplyDamage(CurrentDamage, false);
 
         // Listeners are notified before the reference is cleared and the projectile goes back to
         // the pool.

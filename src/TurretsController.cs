@@ -110,6 +110,7 @@ public class TurretsController
     {
         currentTurrets[index].gameObject.SetActive(false);
         ClearTargetForTurret(currentTurrets[index]);
+        currentTurrets.RemoveAt(index);
     }
 
     public void RemoveLastTurret()
@@ -121,7 +122,7 @@ public class TurretsController
 
     private void SetTargetForTurret(TurretLogic turretLogic, Enemy target)
     {
-        // Unsubscribed in ClearTargetForTurret(Enemy, bool), which runs on death.
+        // Unsubscribed in ClearTargetForTurret, on death or when the turret is removed.
         target.OnDied += ClearTargetForTurret;
         turretPerEnemy.Add((turretLogic, target));
         turretLogic.SetEnemy(target);
@@ -144,6 +145,7 @@ public class TurretsController
         
         ints.TurretLogic.ClearEnemy();
         turretPerEnemy.Remove(ints);
+        ints.EnemyInfo.OnDied -= ClearTargetForTurret;
     }
 
     private void ClearTargetForTurret(Enemy enemy, bool wasKilled)

@@ -221,5 +221,32 @@ public class RuleTests
         controller.Process();
 
         Assert.Same(near, typeof(TurretLogic).GetField("enemy", Private).GetValue(turret));
+
+        controller.RemoveLastTurret();
+        controller.Process();
+        Assert.Null(typeof(TurretLogic).GetField("enemy", Private).GetValue(turret));
+    }
+
+    [Fact]
+    public void ProjectileWithoutDamageModifierDealsItsBaseDamage()
+    {
+        new Host(1).Run("wait 0.04");
+        var pools = Object.FindObjectOfType<ProjectilePoolsManager>();
+        pools.Setup();
+        var health = new GameObject("Enemy").AddComponent<Health>();
+        var enemy = Scene.Set(health.gameObject.AddComponent<Enemy>(), "enemyHealth", health, "trail", health.gameObject.AddComponent<TrailRenderer>());
+        enemy.Initialize();
+        enemy.SetupSettings(new EnemiesSettings { health = 20f });
+        enemy.SetupEnemyTransform(new Vector3(0f, 0f, 5f));
+        enemy.SetupEnemyTarget(new Vector3(0f, 0f, 1f));
+        float left = 20f;
+        health.OnHealthChanged += value => left = value;
+
+        var projectile = pools.GetProjectile(typeof(SimpleTurretProjectile));
+        projectile.gameObject.SetActive(true);
+        projectile.Launch(enemy, new TurretsController.ProjectileModifiedParametersGettersData());
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(10f, left);
     }
 }
