@@ -104,6 +104,9 @@ public class JobTests
         GameManager.Instance.UnPause();
         host.Run("wait 1");
         Assert.NotEqual(position, enemy.transform.position);
+        var colours = new MaterialPropertyBlock();
+        enemy.MeshRenderer.GetPropertyBlock(colours);
+        Assert.Contains(colours.GetColor("_Color"), new[] { Color.red, Color.blue });
     }
 
     [Fact]

@@ -41,13 +41,14 @@ namespace Enemies
         }
 
         /// <summary>
-        /// The new block replaces the whole property block, so colour and offset set in
-        /// SetupRandomEnemyView are reset to the material defaults.
+        /// The renderer's block is read first, so colour and offset set in SetupRandomEnemyView
+        /// stay.
         /// </summary>
         public void ToggleEnemyMovementEffect(Enemy enemy, bool enabled)
         {
             var animConfig = enabled ? 1f : 0f;
             MaterialPropertyBlock matPropBlock = new MaterialPropertyBlock();
+            enemy.MeshRenderer.GetPropertyBlock(matPropBlock);
             matPropBlock.SetFloat("_ToggleValue", animConfig);
             enemy.MeshRenderer.SetPropertyBlock(matPropBlock);
         }
