@@ -21,7 +21,7 @@ public class Singleton<T> : SerializedMonoBehaviour where T : MonoBehaviour
 
     protected virtual void Awake()
     {
-        if (_instance == null)
+        if (_instance == null || _instance == this)
         {
             _instance = this as T;
             // The first instance persists across scene loads; later copies destroy themselves.
