@@ -34,14 +34,14 @@ public class ShockWave : Particle
         checker.transform.localScale = initialScale;
 
         elapsedTime = 0f;
+        isScaling = false;
     }
 
     protected override void Update()
     {
         base.Update();
 
-        // Scaling is not gated by active, so a released wave that is still scaling keeps growing
-        // until checkerScaleDuration runs out.
+        // Release stops the scaling, so a wave released early keeps its reset scale and timer.
         ScaleCollisionChecker();
     }
 
