@@ -56,19 +56,24 @@ public class CursorManager : SerializedMonoBehaviour
     private CursorType currentType;
 
     private bool isBusy;
+    private Coroutine delayedChange;
 
     public void ChangeCursor(CursorType type, bool withDelay = false)
     {
-        if (isBusy)
+        if (isBusy && withDelay)
             return;
 
         if (withDelay)
         {
             isBusy = true;
-            StartCoroutine(ActionWithDelay(() => Change(type)));
+            delayedChange = StartCoroutine(ActionWithDelay(() => Change(type)));
             return;
         }
 
+        // An immediate change wins over a delayed one still pending.
+        if (isBusy)
+            StopCoroutine(delayedChange);
+        isBusy = false;
         Change(type);
     }
 
