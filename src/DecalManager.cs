@@ -20,6 +20,7 @@ public class DecalManager : MonoBehaviour
         decalsPool = new ObjectPool<Decal>(CreatePooledItem,
             OnTakeFromPool,
             OnReturnedToPool,
+            decal => Destroy(decal.gameObject),
             defaultCapacity: 10,
             maxSize: 100);
     }
