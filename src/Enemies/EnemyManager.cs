@@ -153,8 +153,7 @@ namespace Enemies
         public void SetupEnemyTransform(Vector3 randPos)
         {
             transform.position = randPos;
-            // Requires the target to be set already, but SpawnEnemy sets the target after this
-            // call, so the previous target or the default is used here.
+            // Requires the target to be set already, as SpawnEnemy does before this call.
             transform.rotation = Quaternion.LookRotation(GetDirectionToTarget());
         }
 
@@ -330,8 +329,8 @@ namespace Enemies
             // Settings are copied into the enemy's own fields, so later difficulty changes affect
             // only enemies spawned after them.
             enemy.SetupSettings(settingsToUse);
+            enemy.SetupEnemyTarget(Generator.Instance.GetTargetPositionOnGenerator(spawnPosition));
             enemy.SetupEnemyTransform(spawnPosition);
-            enemy.SetupEnemyTarget(Generator.Instance.GetTargetPositionOnGenerator(enemy.transform.position));
 
             enemy.gameObject.SetActive(true);
         }
@@ -387,9 +386,7 @@ namespace Enemies
             foreach (var enemy in EnemyRegistry.ActiveEnemies.ToList())
             {
                 EnemyRegistry.UnregisterEnemy(enemy);
-                // Passes the Enemy component rather than its GameObject, so only the component is
-                // destroyed.
-                GameObject.Destroy(enemy);
+                GameObject.Destroy(enemy.gameObject);
             }
             Debug.Log("Active pools reseted");
         }
