@@ -18,12 +18,14 @@ namespace Game
 
         public void ApplyDamage(float dmgToApply, bool full = false)
         {
+            bool wasAlive = currentHealth > 0f;
             currentHealth = Mathf.Clamp(currentHealth - dmgToApply, 0, maxHealth);
             OnHealthChanged?.Invoke(currentHealth);
 
-            if (currentHealth <= 0f)
+            if (wasAlive && currentHealth <= 0f)
             {
-                // The flag passed to Died is true only when the death comes from Kill.
+                // Died is raised once, when health reaches zero. The flag passed to Died is true
+                // only when the death comes from Kill.
                 Died?.Invoke(full);
             }
         }
