@@ -63,7 +63,8 @@ namespace Game
 
         private void CheckSkillOnResourceChanged(int value)
         {
-            EvaluateSkill();
+            if (!skillOnCooldown)
+                EvaluateSkill();
         }
 
         private void OnDestroy()
@@ -75,8 +76,7 @@ namespace Game
 
         private void UseSkill()
         {
-            // The cooldown flag is checked as well, because resource changes during a cooldown
-            // re-run EvaluateSkill, which can enable the button again.
+            // A call during a cooldown does nothing.
             if (skillOnCooldown)
                 return;
 
