@@ -21,8 +21,8 @@ public class UsableItem : IInteractable
 
     private void OnCollisionEnter(Collision collision)
     {
-        // Contacts before the first Drop are ignored, so touching ground while floating or held
-        // does nothing.
+        // Contacts before a Drop are ignored, so touching ground while floating or held does
+        // nothing.
         if (!readyToDestroy)
             return;
 
@@ -54,6 +54,7 @@ public class UsableItem : IInteractable
     public override void Get()
     {
         isHeld = true;
+        readyToDestroy = false;
 
         currentDecal = DecalManager.Instance.SpawnDecal();
         currentDecal.Initialize(transform, decalData, true, true);
