@@ -29,7 +29,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
     [OdinSerialize]
     private Dictionary<int, float> tierPerPropabilityBase;
 
-    private Dictionary<int, float> boosterPerPropabilityCurrent;
+    private Dictionary<int, float> tierPerPropabilityCurrent;
     
     private List<BoosterType> boosterTypes = new List<BoosterType>();
     [OdinSerialize]
@@ -46,10 +46,10 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
 
         // Copied so that difficulty changes edit the current weights while the base weights stay
         // as configured.
-        boosterPerPropabilityCurrent = new Dictionary<int, float>();
+        tierPerPropabilityCurrent = new Dictionary<int, float>();
         foreach (var kvp in tierPerPropabilityBase)
         {
-            boosterPerPropabilityCurrent.Add(kvp.Key, kvp.Value);
+            tierPerPropabilityCurrent.Add(kvp.Key, kvp.Value);
         }
     }
 
@@ -75,7 +75,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
     {
         // suma wszystkich wag
         float totalWeight = 0f;
-        foreach (var weight in boosterPerPropabilityCurrent)
+        foreach (var weight in tierPerPropabilityCurrent)
         {
             totalWeight += weight.Value;
         }
@@ -85,7 +85,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
 
         // znajdź kto wypada
         float cumulativeWeight = 0f;
-        foreach (var kvp in boosterPerPropabilityCurrent)
+        foreach (var kvp in tierPerPropabilityCurrent)
         {
             cumulativeWeight += kvp.Value;
             if (randomValue <= cumulativeWeight)
@@ -107,7 +107,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
     {
         // suma wszystkich wag
         float totalWeight = 0f;
-        foreach (var weight in boosterPerPropabilityCurrent)
+        foreach (var weight in tierPerPropabilityCurrent)
         {
             totalWeight += weight.Value;
         }
@@ -118,11 +118,11 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
             return;
         }
 
-        var keys = new List<int>(boosterPerPropabilityCurrent.Keys);
+        var keys = new List<int>(tierPerPropabilityCurrent.Keys);
         foreach (var key in keys)
         {
             // zmniejszenie o sume wag
-            boosterPerPropabilityCurrent[key] /= totalWeight;
+            tierPerPropabilityCurrent[key] /= totalWeight;
         }
     }
 
@@ -133,7 +133,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
             // Every key in tierPerRateChange must already exist in the current weights, otherwise
             // the indexer throws KeyNotFoundException. With the defaults, 0.4, 0.3, 0.2, 0.1
             // becomes 0.39, 0.295, 0.205, 0.11.
-            boosterPerPropabilityCurrent[kvp.Key] += kvp.Value;
+            tierPerPropabilityCurrent[kvp.Key] += kvp.Value;
         }
 
         NormalizeWeights();

@@ -10,11 +10,11 @@ public class BoostersHandler : MonoBehaviour, ISetupable
     /// <summary>
     /// Returns null when no layer entry matches or the layer has no boosters of that type.
     /// </summary>
-    public List<float> GetEffectsForLayer(BoosterType boosterType, int layerName)
+    public List<float> GetEffectsForLayer(BoosterType boosterType, int layerNumber)
     {
         foreach (var boosterData in layerBoostersDatas)
         {
-            if (boosterData.LayerNumber == layerName)
+            if (boosterData.LayerNumber == layerNumber)
             {
                 return boosterData.GetBoosterEffectForType(boosterType);
             }

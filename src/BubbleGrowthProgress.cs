@@ -18,10 +18,10 @@ public class BubbleGrowthProgress : MonoBehaviour
 
     private event Action OnBubbleGrowedEvent;
 
-    public void SubscribeToBubbleGrowedEvent(Action OnBubbleGrowedEvent)
+    public void SubscribeToBubbleGrowedEvent(Action onBubbleGrowed)
     {
         // Replaces any previous handler instead of adding to it.
-        this.OnBubbleGrowedEvent = OnBubbleGrowedEvent;
+        OnBubbleGrowedEvent = onBubbleGrowed;
     }
     
     public void OnIncreaseProgress(float progressToAdd)

@@ -29,9 +29,9 @@ public class GeneratorHealthController : MonoBehaviour
 		bubbleGrowth.Init();
     }
 
-	private void GeneratorDied(bool k)
+	private void GeneratorDied(bool wasKilled)
 	{
-		Died?.Invoke(k);
+		Died?.Invoke(wasKilled);
 	}
 
     public void OnHitFromEnemy(Enemies.Enemy enemy)

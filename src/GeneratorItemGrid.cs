@@ -38,7 +38,7 @@ public class GeneratorItemGrid : ItemGrid
         OnItemMoved -= OnPositionChanged;
     }
 
-    private void InitializeGeneratorRows(int x, int y)
+    private void InitializeGeneratorRows(int width, int height)
     {
         foreach (var row in _generatorLayerRows)
         {

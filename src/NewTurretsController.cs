@@ -16,7 +16,7 @@ public class NewTurretsController
     private const int MaxLayersCount = 4;
     private const int MinTurretsPerLayer = 1;
     
-    private Func<IReadOnlyList<Enemy>> EnemiesGetter;
+    private Func<IReadOnlyList<Enemy>> enemiesGetter;
     private HashSet<Enemy> targetedEnemies = new HashSet<Enemy>();
     private Transform generatorTransform;
     private Func<BoosterType, int, List<float>> effectsPerLayerGetter;
@@ -27,11 +27,11 @@ public class NewTurretsController
     private List<Enemy> TargetedEnemiesList => targetedEnemies.ToList();
 
     public void Init(
-        Func<IReadOnlyList<Enemy>> EnemiesGetter,
+        Func<IReadOnlyList<Enemy>> enemiesGetter,
         Transform generatorTransform,
         Func<BoosterType, int, List<float>> effectsPerLayerGetter)
     {
-        this.EnemiesGetter = EnemiesGetter;
+        this.enemiesGetter = enemiesGetter;
         this.generatorTransform = generatorTransform;
         this.effectsPerLayerGetter = effectsPerLayerGetter;
         
@@ -120,7 +120,7 @@ public class NewTurretsController
     {
         // Enemies already in targetedEnemies are skipped, so two turrets never share a target
         // through this controller.
-        IReadOnlyList<Enemy> enemies = EnemiesGetter.Invoke();
+        IReadOnlyList<Enemy> enemies = enemiesGetter.Invoke();
 
         float closestDistance = float.MaxValue;
         untargetedEnemy = null;
@@ -220,20 +220,20 @@ public class NewTurretsController
         /// </summary>
         private void OnEnemyDeath(Enemy enemy, bool wasKilled)
         {
-            TurretLogic targetableTurret = null;
+            TurretLogic targetingTurret = null;
             foreach (var targetData in currentTargetsData)
             {
                 if (targetData.Value == enemy)
                 {
-                    targetableTurret = targetData.Key;
+                    targetingTurret = targetData.Key;
                     break;
                 }
             }
 
-            if (targetableTurret != null)
+            if (targetingTurret != null)
             {
-                currentTargetsData.Remove(targetableTurret);
-                targetableTurret.ClearEnemy();
+                currentTargetsData.Remove(targetingTurret);
+                targetingTurret.ClearEnemy();
             }
         }
 

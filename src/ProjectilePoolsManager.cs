@@ -52,10 +52,10 @@ public class ProjectilePoolsManager : Singleton<ProjectilePoolsManager>, ISetupa
     {
         projectilePools = new Dictionary<Type, ObjectPool<TurretProjectile>>();
         
-        foreach (var type in projectileDatas)
+        foreach (var projectileData in projectileDatas)
         {
             // Capacity 10, max 10000; projectiles released beyond the max are not kept.
-            projectilePools.Add(type.type, new ObjectPool<TurretProjectile>(() => CreatePoolable(type.type),null, null, null, true, 10, 10000));
+            projectilePools.Add(projectileData.type, new ObjectPool<TurretProjectile>(() => CreatePoolable(projectileData.type),null, null, null, true, 10, 10000));
         }
     }
 

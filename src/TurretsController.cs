@@ -16,7 +16,7 @@ public class TurretsController
     private List<TurretLogic> currentTurrets;
     private List<(TurretLogic, Enemy)> turretPerEnemy;
     private Vector3 generatorPosition;
-    private Func<IReadOnlyList<Enemy>> EnemiesGetter;
+    private Func<IReadOnlyList<Enemy>> enemiesGetter;
     private TurretsRotationSpeedModifier rotationSpeedModifier = new TurretsRotationSpeedModifier();
     private TurretsDamageModifier damageModifier = new TurretsDamageModifier();
     private TurretLayersModifier layersModifier = new TurretLayersModifier();
@@ -52,9 +52,9 @@ public class TurretsController
         public Func<float> damageMultiplier;
     }
     
-    public void Init(Func<IReadOnlyList<Enemy>> EnemiesGetter, Vector3 generatorPosition)
+    public void Init(Func<IReadOnlyList<Enemy>> enemiesGetter, Vector3 generatorPosition)
     {
-        this.EnemiesGetter = EnemiesGetter;
+        this.enemiesGetter = enemiesGetter;
         this.generatorPosition = generatorPosition;
         turretPerEnemy = new List<(TurretLogic, Enemy)>();
         currentTurrets = new List<TurretLogic>();
@@ -73,7 +73,7 @@ public class TurretsController
     
     public void Process()
     {
-        IReadOnlyList<Enemy> enemies = EnemiesGetter.Invoke();
+        IReadOnlyList<Enemy> enemies = enemiesGetter.Invoke();
         
         // Skips the scan when every turret already has a target or there are no enemies.
         if (currentTurrets.Count != turretPerEnemy.Count && enemies.Count > 0)
@@ -131,40 +131,40 @@ public class TurretsController
     private void ClearTargetForTurret(TurretLogic turretLogic)
     {
         // A tuple of nulls marks "not found"; the check below relies on the turret slot.
-        var ints = (TurretLogic: (TurretLogic)null, EnemyInfo: (Enemy)null);
+        var turretTarget = (TurretLogic: (TurretLogic)null, EnemyInfo: (Enemy)null);
         for (int i = 0; i < turretPerEnemy.Count; i++)
         {
             if (turretPerEnemy[i].Item1 == turretLogic)
             {
-                ints = turretPerEnemy[i];
+                turretTarget = turretPerEnemy[i];
                 break;
             }
         }
-        if (ints.TurretLogic == null) 
+        if (turretTarget.TurretLogic == null) 
             return;
         
-        ints.TurretLogic.ClearEnemy();
-        turretPerEnemy.Remove(ints);
-        ints.EnemyInfo.OnDied -= ClearTargetForTurret;
+        turretTarget.TurretLogic.ClearEnemy();
+        turretPerEnemy.Remove(turretTarget);
+        turretTarget.EnemyInfo.OnDied -= ClearTargetForTurret;
     }
 
     private void ClearTargetForTurret(Enemy enemy, bool wasKilled)
     {
-        var ints = (TurretLogic: (TurretLogic)null, EnemyInfo: (Enemy)null);
+        var turretTarget = (TurretLogic: (TurretLogic)null, EnemyInfo: (Enemy)null);
         for (int i = 0; i < turretPerEnemy.Count; i++)
         {
             if (turretPerEnemy[i].Item2 == enemy)
             {
-                ints = turretPerEnemy[i];
+                turretTarget = turretPerEnemy[i];
                 break;
             }
         }
         
-        if (ints.TurretLogic == null) 
+        if (turretTarget.TurretLogic == null) 
             return;
         
-        ints.TurretLogic.ClearEnemy();
-        turretPerEnemy.Remove(ints);
+        turretTarget.TurretLogic.ClearEnemy();
+        turretPerEnemy.Remove(turretTarget);
 
         // Unsubscribing after the lookup keeps the handler attached only while a pair exists.
         enemy.OnDied -= ClearTargetForTurret;

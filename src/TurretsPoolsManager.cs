@@ -41,10 +41,10 @@ public class TurretsPoolsManager : Singleton<TurretsPoolsManager>, ISetupable
     {
         turretPools = new Dictionary<Type, ObjectPool<TurretLogic>>();
         
-        foreach (var type in typesPerTurretPrefab)
+        foreach (var turretData in typesPerTurretPrefab)
         {
             // Capacity 10, max 10000 per turret type.
-            turretPools.Add(type.Key, new ObjectPool<TurretLogic>(() => CreatePoolable(type.Key),null, null, null, true, 10, 10000));
+            turretPools.Add(turretData.Key, new ObjectPool<TurretLogic>(() => CreatePoolable(turretData.Key),null, null, null, true, 10, 10000));
         }
     }
 

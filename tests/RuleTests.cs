@@ -118,7 +118,7 @@ public class RuleTests
 
         randomizer.IncreaseDifficulty();
 
-        var weights = (Dictionary<int, float>)typeof(BoosterRandomizer).GetField("boosterPerPropabilityCurrent", Private).GetValue(randomizer);
+        var weights = (Dictionary<int, float>)typeof(BoosterRandomizer).GetField("tierPerPropabilityCurrent", Private).GetValue(randomizer);
         Assert.Equal(0.39f, weights[1], 4);
         Assert.Equal(0.295f, weights[2], 4);
         Assert.Equal(0.205f, weights[3], 4);

@@ -188,9 +188,9 @@ namespace Enemies
             Gizmos.DrawSphere(targetPosition, .3f);
         }
 
-        internal void ToggleMovement(bool v)
+        internal void ToggleMovement(bool canMove)
         {
-            this.canMove = v;
+            this.canMove = canMove;
         }
     }
 
@@ -334,9 +334,9 @@ namespace Enemies
 
             enemy.gameObject.SetActive(true);
         }
-        private void ReleaseEnemyOnDeath(Enemy arg1, bool arg2)
+        private void ReleaseEnemyOnDeath(Enemy enemy, bool wasKilled)
         {
-            ReleaseEnemy(arg1);
+            ReleaseEnemy(enemy);
         }
 
         public void ReleaseEnemy(Enemy enemy)

@@ -46,10 +46,10 @@ namespace Enemies
         /// </summary>
         public void ToggleEnemyMovementEffect(Enemy enemy, bool enabled)
         {
-            var animConfig = enabled ? 1f : 0f;
+            var toggleValue = enabled ? 1f : 0f;
             MaterialPropertyBlock matPropBlock = new MaterialPropertyBlock();
             enemy.MeshRenderer.GetPropertyBlock(matPropBlock);
-            matPropBlock.SetFloat("_ToggleValue", animConfig);
+            matPropBlock.SetFloat("_ToggleValue", toggleValue);
             enemy.MeshRenderer.SetPropertyBlock(matPropBlock);
         }
 

@@ -22,12 +22,12 @@ namespace Enemies
             if (activeOnSceneLimit <= ArenaManager.InteractablesCountPerType(typeof(BoosterInteractable)))
                 return;
             var deadEnemyPos = deadEnemy.transform.position;
-            var spawnedBy = GameObject.Instantiate(boosterPickupable, new Vector3(deadEnemyPos.x, yPosition, deadEnemyPos.z), Quaternion.identity);
+            var spawnedBooster = GameObject.Instantiate(boosterPickupable, new Vector3(deadEnemyPos.x, yPosition, deadEnemyPos.z), Quaternion.identity);
             // A per-instance material copy keeps changes on one pickup from affecting the others.
             Material mat = GameObject.Instantiate(material);
-            spawnedBy.MeshRenderer.material = mat;
-            spawnedBy.enabled = true;
-            ArenaManager.RegisterIInteractable(spawnedBy);
+            spawnedBooster.MeshRenderer.material = mat;
+            spawnedBooster.enabled = true;
+            ArenaManager.RegisterIInteractable(spawnedBooster);
 
         }
     }

@@ -18,7 +18,7 @@ namespace Game
         public float duration = 1f;
 
         private Vector3 startPosition;
-        private Tween t;
+        private Tween tween;
 
         private void Start()
         {
@@ -52,13 +52,13 @@ namespace Game
             Vector3 destination = startPosition + dir * amplitude;
             // A loop count of -1 repeats without end, and Yoyo reverses each pass, so one full
             // swing takes 2 × duration.
-            t = target.DOMove(destination, duration).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+            tween = target.DOMove(destination, duration).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
         }
 
         public void Stop()
         {
             // The null check covers a Stop call that comes before Start has created the tween.
-            t?.Kill();
+            tween?.Kill();
         }
 
         public enum MovementAxis

@@ -32,11 +32,11 @@ namespace Game
 
         public void Heal(float healAmount)
         {
-            float healal = Mathf.Clamp(currentHealth + healAmount, 0, maxHealth);
+            float healedHealth = Mathf.Clamp(currentHealth + healAmount, 0, maxHealth);
             // Healing raises the change event only when health actually moved, so healing at full
             // health stays silent.
-            bool changed = healal != currentHealth;
-            currentHealth = healal;
+            bool changed = healedHealth != currentHealth;
+            currentHealth = healedHealth;
             if (changed)
             {
                 OnHealthChanged?.Invoke(currentHealth);

@@ -106,11 +106,11 @@ namespace Game
 
         private void EvaluateSkill()
         {
-            bool FitCost = GameManager.Instance.Resource.ValueCount >= skillCost;
+            bool fitsCost = GameManager.Instance.Resource.ValueCount >= skillCost;
 
-            btn.interactable = FitCost;
+            btn.interactable = fitsCost;
             // A full fill marks the skill as unaffordable, and an empty fill marks it as ready.
-            cooldownLoadingImg.fillAmount = FitCost ? 0 : 1;
+            cooldownLoadingImg.fillAmount = fitsCost ? 0 : 1;
         }
 
 
