@@ -176,7 +176,7 @@ public class AudioManager : SerializedMonoBehaviour
         ReleaseAudioSource(source);
     }
 
-    public void PlayerSoundtrack()
+    public void PlaySoundtrack()
     {
         soundtrackAudioSrc.Play();
     }

@@ -52,7 +52,7 @@ namespace Game
             gameTimer.SetCycle(1f);
             gameTimer.OnCycle += IncreaseDifficulty;
 
-            AudioManager.Instance.PlayerSoundtrack();
+            AudioManager.Instance.PlaySoundtrack();
 
             HandleIntroSetup();
         }
@@ -128,14 +128,14 @@ namespace Game
 
 
 
-        private void Addresource(int r)
+        private void AddResource(int value)
         {
-            Resource.AddValue(r);
+            Resource.AddValue(value);
         }
 
-        private void addscore(int r)
+        private void AddScore(int value)
         {
-            Score.AddValue(r);
+            Score.AddValue(value);
         }
 
     }

@@ -29,17 +29,17 @@ namespace Game
             // Only buttons present when Start runs get the click sound; buttons created later are
             // not collected.
             allButtons = UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.None).ToList();
-            allButtons.ForEach(btn => btn.onClick.AddListener(PlayerUISound));
+            allButtons.ForEach(btn => btn.onClick.AddListener(PlayUISound));
         }
 
         private void OnDestroy()
         {
             // Unsubscribes the same buttons collected in Start so no listener outlives this
             // manager.
-            allButtons.ForEach(btn => btn.onClick.RemoveListener(PlayerUISound));
+            allButtons.ForEach(btn => btn.onClick.RemoveListener(PlayUISound));
         }
 
-        private void PlayerUISound()
+        private void PlayUISound()
         {
             AudioManager.Instance.PlaySFX2D(SFXType.UIClick, true);
         }
