@@ -98,7 +98,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
         }
 
         Debug.LogError("Get max tier shouldnt happen");
-        return possibleTiers.Find(tier => tier.Tier == 4); // awaryjnie max tier
+        return possibleTiers.Find(tier => tier.Tier == BoosterTier.MAX); // awaryjnie max tier
     }
     /// <summary>
     /// Rescales the weights to sum to 1. A zero total is left as it is, so it is never divided by.

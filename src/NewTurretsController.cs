@@ -105,7 +105,7 @@ public class NewTurretsController
         layers.Add(newLayer);
         newLayer.Init(layers.Count - 1, layerPositions[layers.Count - 1].position, generatorTransform, 
             (type) => effectsPerLayerGetter.Invoke(type, newLayer.LayerNumber), enemy => UnsubscribeFromEnemyDeath(enemy, false));
-        layers[^1].SetTurretsAmount(1);
+        layers[^1].SetTurretsAmount(MinTurretsPerLayer);
 
         // Listeners receive the new count, which is one-based: the first layer raises 1.
         OnLayerAddedEvent?.Invoke(layers.Count);
@@ -271,7 +271,7 @@ public class NewTurretsController
         private void RemoveTurret()
         {
             // A layer never drops below one turret, even when the requested amount is lower.
-            if (turrets.Count == 1) return;
+            if (turrets.Count == MinTurretsPerLayer) return;
 
             // Turrets are removed newest-first, and their target entry is dropped so the pool gets
             // an idle turret; the controller is told that the target is free again.
