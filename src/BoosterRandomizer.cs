@@ -90,10 +90,7 @@ public class BoosterRandomizer : SerializedMonoBehaviour, IDifficulty
             cumulativeWeight += kvp.Value;
             if (randomValue <= cumulativeWeight)
             {
-                int tierVal = kvp.Key;
-
-                BoosterTier tier = possibleTiers.Find(tier => tier.Tier == tierVal);
-                return tier;
+                return possibleTiers.Find(tier => tier.Tier == kvp.Key);
             }
         }
 

@@ -17,8 +17,7 @@ public class Decal : MonoBehaviour
         if (lockRotation)
         {
             // Keeps the projector aimed straight down whatever the parent's rotation.
-            Quaternion rotation = Quaternion.LookRotation(Vector3.down, Vector3.up);
-            transform.rotation = rotation;
+            transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.up);
         }
     }
 

@@ -73,12 +73,11 @@ public class NewTurretsController
         {
             // Base count of one, plus the summed TurretAmount boosters: two boosters of 1 and 2
             // give 4 turrets.
-            float turretsModifiers = MinTurretsPerLayer;
             // A layer with no boosters yields null from the getter, so the null-lifted sum falls
             // back to 0 turrets, which RemoveTurret then holds at one.
-            int turretModifier =
-            (int)((turretsModifiers + effectsPerLayerGetter.Invoke(BoosterType.TurretAmount, i)?.Sum()) ?? 0);
-            layers[i].SetTurretsAmount(turretModifier);
+            int turretsAmount =
+            (int)((MinTurretsPerLayer + effectsPerLayerGetter.Invoke(BoosterType.TurretAmount, i)?.Sum()) ?? 0);
+            layers[i].SetTurretsAmount(turretsAmount);
         }
     }
 

@@ -16,8 +16,7 @@ public class ParticlesManager : MonoBehaviour
 
         foreach (Particle prefab in particlePrefabs)
         {
-            Particle source = prefab;
-            pools[prefab.ParticleType] = new ObjectPool<Particle>(createFunc: () => CreateParticle(source));
+            pools[prefab.ParticleType] = new ObjectPool<Particle>(createFunc: () => CreateParticle(prefab));
         }
     }
 

@@ -55,8 +55,7 @@ public class SoapItem : UsableItem
         if(isSoap)
         {
             // Soap deals damage equal to the enemy's maximum health. Cage stuns instead.
-            float maxhp = enemy.EnemyHealth.MaxHealth;
-            enemy.ApplyEffect(new DamageEffect(true, maxhp));
+            enemy.ApplyEffect(new DamageEffect(true, enemy.EnemyHealth.MaxHealth));
         }
         else
         {
