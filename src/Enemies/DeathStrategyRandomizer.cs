@@ -41,17 +41,17 @@ namespace Enemies
             if (UnityEngine.Random.value > overallProbability)
                 return;
 
-            // 1) Sum all weights
+            // Sum all weights
             float totalWeight = 0f;
             // With no weights or all zero weights, pickValue is 0 and the first entry with weight
             // 0 is still chosen.
             foreach (var kvp in logicWeights)
                 totalWeight += kvp.Value;
 
-            // 2) Pick a random number in [0..totalWeight]
+            // Pick a random number in [0..totalWeight]
             float pickValue = UnityEngine.Random.value * totalWeight;
 
-            // 3) Step through the dictionary, accumulating weights until we reach pickValue
+            // Step through the dictionary, accumulating weights until we reach pickValue
             float cumulative = 0f;
             // Weights {A:1, B:3} give a total of 4; a pick of 2.5 passes A at cumulative 1 and
             // lands on B at cumulative 4.
