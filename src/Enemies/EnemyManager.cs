@@ -303,7 +303,7 @@ namespace Enemies
             return enemy;
         }
 
-        private void OnDestroyPoolObject(Enemy obj)
+        private void OnDestroyPoolObject(Enemy enemy)
         {
         }
 
